@@ -1,0 +1,8 @@
+namespace FENREVIA.Ofertas.Services.Models
+{
+    public class ParametrosOferta
+    {
+        public string Cliente { get; set; }
+        public string Articulo { get; set; }
+    }
+}

@@ -1,0 +1,57 @@
+using Plugin.Settings;
+using Plugin.Settings.Abstractions;
+
+namespace FENREVIA.OfertasAPP.Negocio.Helpers
+{
+    public static class Settings
+    {
+        private const string SettingsKey = "settings_key";
+        private static readonly string SettingsDefault = string.Empty;
+
+        private const string IsLoggedInTokenKey = "isloggedid_key";
+        private static readonly bool IsLoggedInTokenDefault = false;
+
+        private const string LastUserTokenKey = "lastUser_key";
+        private static readonly string LastUserTokenDefault = string.Empty;
+
+        private const string LastPasswordTokenKey = "lastPassword_key";
+        private static readonly string LastPasswordTokenDefault = string.Empty;
+
+        private const string IsRememberTokenKey = "isRemember_key";
+        private static readonly bool IsRememberTokenDefault = false;
+        #region Setting Constants
+
+        private static ISettings AppSettings => CrossSettings.Current;
+
+        public static string GeneralSettings
+        {
+            get => AppSettings.GetValueOrDefault(SettingsKey, SettingsDefault);
+            set => AppSettings.AddOrUpdateValue(SettingsKey, value);
+        }
+
+        public static bool IsLoggedIn
+        {
+            get => AppSettings.GetValueOrDefault(IsLoggedInTokenKey, IsLoggedInTokenDefault);
+            set => AppSettings.AddOrUpdateValue(IsLoggedInTokenKey, value);
+        }
+
+        public static string LastUser
+        {
+            get => AppSettings.GetValueOrDefault(LastUserTokenKey, LastUserTokenDefault);
+            set => AppSettings.AddOrUpdateValue(LastUserTokenKey, value);
+        }
+
+        public static string LastPassword
+        {
+            get => AppSettings.GetValueOrDefault(LastPasswordTokenKey, LastPasswordTokenDefault);
+            set => AppSettings.AddOrUpdateValue(LastPasswordTokenKey, value);
+        }
+
+        public static bool IsRemember
+        {
+            get => AppSettings.GetValueOrDefault(IsRememberTokenKey, IsRememberTokenDefault);
+            set => AppSettings.AddOrUpdateValue(IsRememberTokenKey, value);
+        }
+        #endregion
+    }
+}

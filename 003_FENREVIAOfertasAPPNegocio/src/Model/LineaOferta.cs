@@ -1,0 +1,9 @@
+namespace FENREVIA.OfertasAPP.Negocio.Model
+{
+    public class LineaOferta
+    {
+        public int IdLineaOferta { get; set; }
+        public string Articulo { get; set; }
+        public string Descripcion { get; set; }
+    }
+}

@@ -1,0 +1,31 @@
+using System.DirectoryServices.AccountManagement;
+using System.Web;
+
+namespace FENREVIA.Ofertas.Services.Datos
+{
+    class ValidacionUsuarioAPI
+    {
+        public string CheckCredentials(string userName, string password)
+        {
+            string _path = userName + "@corp.example";
+
+            try
+            {
+                using (PrincipalContext principalContext = new PrincipalContext(ContextType.Domain, "corp.example"))
+                {
+                    if (principalContext.ValidateCredentials(_path, password))
+                    {
+                        UserPrincipal user = UserPrincipal.FindByIdentity(principalContext, userName);
+
+                        return user.DisplayName.ToString();
+                    }
+                    return null;
+                }
+            }
+            catch
+            {
+                return null;
+            }
+        }       
+    }
+}

@@ -1,0 +1,9 @@
+namespace FENREVIA.Shared.Negocio.Datos
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class SqlServiceProviderRevolver
+    {
+    }
+}
