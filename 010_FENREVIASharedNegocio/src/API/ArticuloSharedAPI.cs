@@ -8,27 +8,6 @@ using System.Linq;
 
 namespace FENREVIA.Shared.Negocio.API
 {
-    #region Interfaz 
-    public interface IArticuloSharedAPI
-    {
-        string NombreComercial(string codigoArticulo, string grupoTecnologico, string grupoProducto, string descripcionArticulo);
-        string NombreComercial(string codigoArticulo, string grupoTecnologico, string subgrupoTecnologico, string grupoProducto, string descripcionArticulo);
-        string CodigoArticuloAlbaran(string codigoArticulo);
-        decimal CosteMateriales(string codigoArticulo, short idPlanta, out string warnings);
-        decimal CosteMateriales(string codigoArticulo, short idPlanta, string tipoCoste, string estructura, DateTime? fecha, bool usaDetalle, decimal? porcentajeMerma, out string warnings);
-        short ObtenerPlanta(string codigoArticulo);
-        /// <summary>
-        /// Obtenemos codigo de articulo interno según planta del artículo en prod
-        /// </summary>
-        string CodigoArticuloInterno(string idArticulo);
-        /// <summary>
-        /// Obtenemos codigo de articulo interno según planta del artículo en prod
-        /// </summary>
-        string CodigoArticuloInterno(string idArticulo, string planta);
-        IEnumerable<Articulo> GetFiltroArticulos(string filtro);
-    }
-    #endregion
-
     public class ArticuloSharedAPI : IArticuloSharedAPI
     {
         /// <summary>

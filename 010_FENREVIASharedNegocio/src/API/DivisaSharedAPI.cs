@@ -5,16 +5,6 @@ using FENREVIA.Shared.Negocio.Modelo;
 
 namespace FENREVIA.Shared.Negocio.API
 {
-    #region Interfaz 
-    public interface IDivisaSharedAPI
-    {
-        List<Moneda> ObtenerDivisas();
-        Moneda ObtenerDivisa(string divisa);
-        decimal ObtenerImporteOtraDivisa(decimal importe, string divisaOrigen = "EUR", string divisaDestino = "EUR");
-    }
-    #endregion
-
-
     public class DivisaSharedAPI : IDivisaSharedAPI
     {
         public List<Moneda> ObtenerDivisas()

@@ -36,7 +36,7 @@ namespace FENREVIA.Shared.Negocio.API
                     // The message is only marked as sent after the send call returns without
                     // throwing.
                     mail.FechaEnvio = DateTime.Now;
-                    mail.Estado = (short)Estados.Enviado;
+                    mail.Estado = (short)Dominio.EstadosEnvioEmail.Enviado;
                     repo.MensajesEmail.Modificar(mail);
                     repo.SaveChanges();
                 }
@@ -45,7 +45,7 @@ namespace FENREVIA.Shared.Negocio.API
                     Logger.Error(string.Format("Error enviar email server {0}", idMensaje.ToString()),ex);
                     // On failure the state and error text are saved before rethrowing, so the
                     // caller still sees the exception.
-                    mail.Estado = (short)Estados.Fallado;
+                    mail.Estado = (short)Dominio.EstadosEnvioEmail.Error;
                     mail.Error = ex.Message;
                     repo.MensajesEmail.Modificar(mail);
                     repo.SaveChanges();

@@ -13,6 +13,7 @@ namespace FENREVIA.Shared.Negocio.API
 		/// Returns the material cost and reports any warnings through the out parameter.
 		/// </summary>
 		decimal CosteMateriales(string codigoArticulo, Int16 idPlanta, out string warnings);
+        decimal CosteMateriales(string codigoArticulo, short idPlanta, string tipoCoste, string estructura, DateTime? fecha, bool usaDetalle, decimal? porcentajeMerma, out string warnings);
 		IEnumerable<Articulo> GetFiltroArticulos(string filtro);
 		IEnumerable<Articulo> GetFiltroArticulosM3(string filtro);
 		Articulo ObtenerArticulo(string idArticulo);
@@ -25,6 +26,7 @@ namespace FENREVIA.Shared.Negocio.API
 		IEnumerable<vw_GrupoProducto> SeleccionarGrupoProducto(string filtro);
 		vw_GrupoProducto ObtenerGrupoArticulo(string filtro);
 		string NombreComercial(string codigoArticulo, string grupoTecnologico, string grupoProducto, string descripcionArticulo);
+        string NombreComercial(string codigoArticulo, string grupoTecnologico, string subgrupoTecnologico, string grupoProducto, string descripcionArticulo);
 		string CodigoArticuloInterno(string idArticulo);
 		/// <summary>
 		/// Overload that also takes a plant.

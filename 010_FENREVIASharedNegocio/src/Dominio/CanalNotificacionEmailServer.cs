@@ -85,7 +85,7 @@ namespace FENREVIA.Shared.Negocio.Dominio
                 CC = _mensaje.CC.ToStringAddresses(),
                 CCO = _mensaje.Bcc.ToStringAddresses(),
                 Codigo = codigo,
-                Estado = (short)EstadoMensaje.Pendiente,
+                Estado = (short)EstadosEnvioEmail.Pendiente,
                 FechaCreacion = DateTime.Now,
                 IdAplicacionEnvio = _idAplicacionOrigen,
                 UsuarioCreacion = Environment.UserName,

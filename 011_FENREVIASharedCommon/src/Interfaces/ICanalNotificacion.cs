@@ -1,0 +1,10 @@
+namespace FENREVIA.Shared.Common.Interfaces
+{
+    /// <summary>
+    /// A way of delivering a notification.
+    /// </summary>
+    public interface ICanalNotificacion
+    {
+        void Enviar();
+    }
+}
