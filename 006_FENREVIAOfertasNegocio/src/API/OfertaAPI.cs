@@ -1,6 +1,5 @@
 using FENREVIA.Ofertas.Negocio.Datos;
 using FENREVIA.Ofertas.Negocio.Informes;
-using FENREVIA.Ofertas.Negocio.Helpers;
 using FENREVIA.Ofertas.Negocio.Modelo;
 using FENREVIA.Ofertas.Recursos.Textos;
 using FENREVIA.Shared.Common;
@@ -9,7 +8,6 @@ using FENREVIA.Shared.Negocio;
 using FENREVIA.Shared.Negocio.API;
 using FENREVIA.Shared.Negocio.Dominio;
 using FENREVIA.Shared.Negocio.Modelo;
-using FENREVIA.Shared.Services.Integradores.IntegradorOfertasM3;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -541,7 +539,7 @@ namespace FENREVIA.Ofertas.Negocio.API
                 oferta.ObtenerTitulo(),
                 oferta.ObtenerMensaje(), documentosAdjuntos))
             {
-                var canal = new CanalNotificacionEmailServer(email, Aplicaciones.Negocio);
+                var canal = new CanalNotificacionEmailServer(email, Aplicaciones.Ofertas);
                 notificador.Notificar(canal);
             }
         }
@@ -558,7 +556,7 @@ namespace FENREVIA.Ofertas.Negocio.API
                 string.Format(Mensajes.CorreoErrorOfertaTitulo, idOferta),
                 string.Format(Mensajes.CorreoErrorOfertaTexto, idOferta), null))
             {
-                var canal = new CanalNotificacionEmailServer(email, Aplicaciones.Negocio);
+                var canal = new CanalNotificacionEmailServer(email, Aplicaciones.Ofertas);
                 notificador.Notificar(canal);
             }
         }

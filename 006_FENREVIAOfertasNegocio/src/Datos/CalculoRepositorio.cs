@@ -34,6 +34,20 @@ namespace FENREVIA.Ofertas.Negocio.Datos
                 .ToList();
         }
 
+        /// <summary>
+        /// The calculations of a business, or of every business when none is given, with the
+        /// business's description.
+        /// </summary>
+        public List<DatosCalculo> SeleccionParametrizaciones(short? idNegocio)
+        {
+            return contextoOferta.Calculos
+                .Where(c => idNegocio == null || c.IdNegocio == idNegocio.Value)
+                .Join(contextoOferta.Negocios, c => c.IdNegocio, n => n.IdNegocio,
+                    (c, n) => new DatosCalculo() { IdCalculo = c.IdCalculo, IdNegocio = c.IdNegocio, Negocio = n.Descripcion })
+                .OrderBy(d => d.Negocio)
+                .ToList();
+        }
+
         public List<Calculo_Criterio> SeleccionarCriterios(short idCalculo)
         {
             return contextoOferta.Calculo_Criterio.Where(c => c.IdCalculo == idCalculo)

@@ -1,7 +1,5 @@
 using FENREVIA.Ofertas.Negocio.Modelo;
-using FENREVIA.Ofertas.Recursos.LiteralesTexto;
 using FENREVIA.Shared.Common.Data;
-using FENREVIA.Shared.Common.Entorno;
 using System;
 using System.Data.Entity;
 using System.Data.Entity.Infrastructure;

@@ -1,6 +1,5 @@
 using FENREVIA.Ofertas.Negocio.Datos;
 using FENREVIA.Ofertas.Negocio.Modelo;
-using FENREVIA.Shared.Negocio.Informes;
 
 namespace FENREVIA.Ofertas.Negocio.Informes
 {

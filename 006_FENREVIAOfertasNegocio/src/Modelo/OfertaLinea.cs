@@ -68,7 +68,7 @@ namespace FENREVIA.Ofertas.Negocio.Modelo
         /// gives null rather than zero.
         /// </summary>
         public Nullable<decimal> PrecioKg(short idEscaladoKg) {
-            if (idEscaladoKg == Ofertas.Negocio.Datos.ListaEscaladosKg.EscaladoPrecioUnico) 
+            if (idEscaladoKg == Ofertas.Negocio.ListaEscaladosKg.EscaladoPrecioUnico) 
             {
                 return PrecioUnico;
             }
@@ -85,7 +85,7 @@ namespace FENREVIA.Ofertas.Negocio.Modelo
         /// </summary>
         public void SetPrecioKg(short idEscaladoKg, Nullable<decimal> valor)
         {
-            if (idEscaladoKg == Ofertas.Negocio.Datos.ListaEscaladosKg.EscaladoPrecioUnico) 
+            if (idEscaladoKg == Ofertas.Negocio.ListaEscaladosKg.EscaladoPrecioUnico) 
             {
                 PrecioUnico = valor;
             }
@@ -114,7 +114,7 @@ namespace FENREVIA.Ofertas.Negocio.Modelo
             {
                 if (EsPrecioUnico)
                 {
-                    return new List<short>() { Ofertas.Negocio.Datos.ListaEscaladosKg.EscaladoPrecioUnico };
+                    return new List<short>() { Ofertas.Negocio.ListaEscaladosKg.EscaladoPrecioUnico };
                 }
                 else if (OfertaLineaPrecios != null && OfertaLineaPrecios.Count > 0)
                 {
@@ -197,7 +197,7 @@ namespace FENREVIA.Ofertas.Negocio.Modelo
                 {
                     // Tiers at or below the quantity, largest first, so 300 kg tries 200, then 100
                     // and so on, and uses the first one priced on this line.
-                    List<short> lista = Ofertas.Negocio.Datos.ListaEscaladosKg.EscaladosKgPulverizados.Where(e => (decimal)e <= CantidadEstimada).OrderByDescending(e => e).ToList();
+                    List<short> lista = Ofertas.Negocio.ListaEscaladosKg.EscaladosKgPulverizados.Where(e => (decimal)e <= CantidadEstimada).OrderByDescending(e => e).ToList();
                     foreach (short idEscaladoKg in lista)
                     {
                         OfertaLineaPrecio o = OfertaLineaPrecios.Where(p => p.IdEscaladoKg == idEscaladoKg).FirstOrDefault();

@@ -1,5 +1,3 @@
-using FENREVIA.Shared.Common.Resources;
-
 namespace FENREVIA.Ofertas.Negocio.Modelo
 {
     /// <summary>

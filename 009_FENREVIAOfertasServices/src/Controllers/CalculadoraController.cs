@@ -32,7 +32,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
                 wsParametrosPrecio.MonedaValorCambio = parametros.MonedaValorCambio;
 
                 CalculoAPI apiCalculo = new CalculoAPI();
-                Modelo.DatosPrecioCalculado datosCalculado = null;
+                Negocio.Modelo.DatosPrecioCalculado datosCalculado = null;
 
                 // Si el artículo ya existe en nuestro sistema, buscaremos el precio más bajo para el coste y lo ganado
                 if (!String.IsNullOrEmpty(wsParametrosPrecio.IdArticulo))
@@ -43,7 +43,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
                 }
                 else // Para el alta de artículos, haremos un cálculo con el coste y el ganado
                 {
-                    datosCalculado = apiCalculo.CalcularPrecios(wsParametrosPrecio, parametros.Coste);
+                    datosCalculado = apiCalculo.CalcularPrecios(wsParametrosPrecio, parametros.Coste, null);
                 }
 
                 if (datosCalculado != null)

@@ -26,7 +26,7 @@ namespace FENREVIA.Shared.Negocio.API
         }
 
         public Cliente ObtenerCliente(string idCliente, bool verGrupoClientes, bool verClientes,
-            List<string> asistentesPermitidas)
+            List<string> asistentesPermitidas = null)
         {
             using (var manager = new RepositorioManager(new FENREVIASharedEntities()))
             {

@@ -1,0 +1,22 @@
+namespace FENREVIA.Ofertas.Negocio.Modelo
+{
+    using System;
+    
+    /// <summary>
+    /// Polymer adjustment of a calculation per kg tier and price type.
+    /// </summary>
+    public class Calculo_Polimero
+    {
+        public short IdCalculo { get; set; }
+        public short IdPolimero { get; set; }
+        public short IdEscaladoKg { get; set; }
+        public short IdTipoPrecio { get; set; }
+        public short IdTipoValor { get; set; }
+        public decimal Valor { get; set; }
+        public DateTime? FechaCreacion { get; set; }
+        public string UsuarioCreacion { get; set; }
+    
+        public virtual TipoPrecio TipoPrecio { get; set; }
+        public virtual TipoValor TipoValor { get; set; }
+    }
+}
