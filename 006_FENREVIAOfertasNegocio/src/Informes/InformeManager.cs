@@ -29,6 +29,16 @@ namespace FENREVIA.Ofertas.Negocio.Informes
 		private const int Max_EscaladosKg = 11;
 		#endregion
 
+		/// <summary>
+		/// Names the text sets of the documents for GestorTextosReport.
+		/// </summary>
+		static InformeManager()
+		{
+			GestorTextosReport.RegistrarDocumento((int)TextosNegocio.DocumentoOferta, DocOferta.ResourceManager);
+			GestorTextosReport.RegistrarDocumento((int)TextosNegocio.DocumentoTarifa, DocTarifas.ResourceManager);
+			GestorTextosReport.RegistrarDocumento((int)TextosNegocio.DocumentoIncrementoPrecios, DocIncrementoPrecios.ResourceManager);
+		}
+
 		#region Métodos públicos
 		/// <summary>
 		/// Writes the offer PDF to filename. A null or empty articulosImprimir prints every line of
