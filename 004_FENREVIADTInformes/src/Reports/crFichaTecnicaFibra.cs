@@ -11,6 +11,12 @@ namespace FENREVIA.DT.Informes.Reports
 	{
         public crFichaTecnicaFibra()
 		{
+            DeclareParameters("TituloInforme", "NombreComercial", "Material", "Propiedades", "Valores",
+                "Unidades", "MetodoNorma", "MaterialUsoRecomendado", "SolidezLuz", "EscalaAzules1_8",
+                "TemperaturaMaxima", "Planta1", "Planta7y8", "PigmentConcentration", "PuntoFusion",
+                "DensidadAparente", "DispersionColor", "ParametrosColor", "ProductConditioning",
+                "Packaging", "PackagingText", "FinalProduct", "PorcentajeRecomendado",
+                "DescripcionProductoAcabado", "Intensity", "Version", "FechaRevision");
 		}
 
         public override string ResourceName

@@ -15,7 +15,7 @@ namespace FENREVIA.DT.Negocio.Datos
 
         public SVHC Obtener(int id)
         {
-            return dbContext.SVHCs.Find(id);
+            return dbContext.SVHCs.Find((short)id);
         }
 
         public IQueryable<SVHC> Seleccionar(System.Linq.Expressions.Expression<Func<SVHC, bool>> predicate)

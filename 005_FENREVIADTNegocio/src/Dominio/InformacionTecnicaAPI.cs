@@ -52,17 +52,4 @@ namespace FENREVIA.DT.Negocio.Dominio
         }
 
     }
-
-    /// <summary>
-    /// Values carry no explicit numbers, so reordering them changes their integer values wherever
-    /// these are stored or compared.
-    /// </summary>
-    public enum InformacionTecnicaClasificacion
-    {
-        Plastico,
-        Fibra,
-        NuevoFibra,
-        NuevoPlastico,
-        NoExiste
-    }
 }
