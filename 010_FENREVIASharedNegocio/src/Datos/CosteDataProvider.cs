@@ -1,7 +1,8 @@
 using FENREVIA.Shared.Negocio.Modelo;
 using System;
 using System.Data;
-using System.Data.SqlClient;
+using Npgsql;
+using NpgsqlTypes;
 using FENREVIA.Shared.Common.Data;
 
 namespace FENREVIA.Shared.Negocio.Datos
@@ -52,7 +53,7 @@ namespace FENREVIA.Shared.Negocio.Datos
             {
                 // A separate ADO.NET connection is opened from the context's connection string, so
                 // the output warnings parameter can be read.
-                using (var conn = new SqlConnection(context.Database.Connection.ConnectionString))
+                using (var conn = new NpgsqlConnection(context.Database.Connection.ConnectionString))
                 {
                     using (var command = conn.CreateCommand())
                     {
@@ -60,16 +61,16 @@ namespace FENREVIA.Shared.Negocio.Datos
                         // The timeout is in seconds, so 60000 is about 16.7 hours.
                         command.CommandTimeout = 60000;
                         command.CommandType = CommandType.StoredProcedure;
-                        command.Parameters.Add("@idArticulo", SqlDbType.VarChar).Value = idArticulo;
+                        command.Parameters.Add("@idArticulo", NpgsqlDbType.Varchar).Value = idArticulo;
                         // The plant is sent as three digits with leading zeros, e.g. 7 becomes
                         // "007".
-                        command.Parameters.Add("@idPlanta", SqlDbType.VarChar).Value = planta.ToString("000");
-                        command.Parameters.Add("@tipoCoste", SqlDbType.VarChar, 1).Value = tipoCoste;
-                        command.Parameters.Add("@estructura", SqlDbType.VarChar, 3).Value = estructura;
-                        command.Parameters.Add("@fecha", SqlDbType.DateTime).Value = fecha.ToADOParameterValue();
-                        command.Parameters.Add("@usaDetalle", SqlDbType.Bit).Value = usaDetalle;
-                        command.Parameters.Add("@porcentajeMerma", SqlDbType.Decimal).Value = porcentajeMerma.ToADOParameterValue(false);
-                        SqlParameter paramWarnings = new SqlParameter("@warnings", SqlDbType.VarChar, 4000)
+                        command.Parameters.Add("@idPlanta", NpgsqlDbType.Varchar).Value = planta.ToString("000");
+                        command.Parameters.Add("@tipoCoste", NpgsqlDbType.Varchar, 1).Value = tipoCoste;
+                        command.Parameters.Add("@estructura", NpgsqlDbType.Varchar, 3).Value = estructura;
+                        command.Parameters.Add("@fecha", NpgsqlDbType.Timestamp).Value = fecha.ToADOParameterValue();
+                        command.Parameters.Add("@usaDetalle", NpgsqlDbType.Boolean).Value = usaDetalle;
+                        command.Parameters.Add("@porcentajeMerma", NpgsqlDbType.Numeric).Value = porcentajeMerma.ToADOParameterValue(false);
+                        NpgsqlParameter paramWarnings = new NpgsqlParameter("@warnings", NpgsqlDbType.Varchar, 4000)
                         {
                             Direction = ParameterDirection.Output
                         };
@@ -78,7 +79,7 @@ namespace FENREVIA.Shared.Negocio.Datos
                         conn.Open();
                         // Only the first column of the first row is read; with no row or a null
                         // value the cost is 0.
-                        using (SqlDataReader sqlDataReader = command.ExecuteReader())
+                        using (NpgsqlDataReader sqlDataReader = command.ExecuteReader())
                         {
                             if (sqlDataReader.Read())
                             {

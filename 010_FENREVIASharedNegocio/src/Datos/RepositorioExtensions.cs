@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
+using Npgsql;
+using NpgsqlTypes;
 using FENREVIA.Shared.Negocio.Modelo;
 using System.Linq;
 using FENREVIA.Shared.Common.Data;
@@ -43,7 +44,7 @@ namespace FENREVIA.Shared.Negocio.Datos
             Articulo resultado = null;
             using (
                 var conn =
-                    new SqlConnection(
+                    new NpgsqlConnection(
                         repositorio.ContextoDB<FENREVIASharedEntities>().Database.Connection.ConnectionString))
             {
                 using (var command = conn.CreateCommand())
@@ -52,7 +53,7 @@ namespace FENREVIA.Shared.Negocio.Datos
                     command.CommandTimeout = 60000;
                     command.CommandType = CommandType.StoredProcedure;
                     // Codes longer than 15 characters are cut to fit the parameter size.
-                    command.Parameters.Add("@idArticulo", SqlDbType.VarChar, 15).Value = codigoArticulo;
+                    command.Parameters.Add("@idArticulo", NpgsqlDbType.Varchar, 15).Value = codigoArticulo;
 
                     conn.Open();
 
@@ -98,7 +99,7 @@ namespace FENREVIA.Shared.Negocio.Datos
             List<Articulo> resultado = new List<Articulo>();
             using (
                 var conn =
-                    new SqlConnection(
+                    new NpgsqlConnection(
                         repositorio.ContextoDB<FENREVIASharedEntities>().Database.Connection.ConnectionString))
             {
                 using (var command = conn.CreateCommand())
@@ -108,7 +109,7 @@ namespace FENREVIA.Shared.Negocio.Datos
                     command.CommandType = CommandType.StoredProcedure;
                     // The filter is sent as up to 15 characters; its matching rule lives in the
                     // stored procedure.
-                    command.Parameters.Add("@filtro", SqlDbType.VarChar, 15).Value = filtro;
+                    command.Parameters.Add("@filtro", NpgsqlDbType.Varchar, 15).Value = filtro;
 
                     conn.Open();
 
@@ -155,7 +156,7 @@ namespace FENREVIA.Shared.Negocio.Datos
             ArticuloLote resultado = null;
             using (
                 var conn =
-                    new SqlConnection(
+                    new NpgsqlConnection(
                         repositorio.ContextoDB<FENREVIASharedEntities>().Database.Connection.ConnectionString))
             {
                 using (var command = conn.CreateCommand())
@@ -163,8 +164,8 @@ namespace FENREVIA.Shared.Negocio.Datos
                     command.CommandText = "SP_Obtener_LoteM3";
                     command.CommandTimeout = 60000;
                     command.CommandType = CommandType.StoredProcedure;
-                    command.Parameters.Add("@idArticulo", SqlDbType.VarChar, 15).Value = codigoArticulo;
-                    command.Parameters.Add("@lote", SqlDbType.VarChar, 15).Value = lote;
+                    command.Parameters.Add("@idArticulo", NpgsqlDbType.Varchar, 15).Value = codigoArticulo;
+                    command.Parameters.Add("@lote", NpgsqlDbType.Varchar, 15).Value = lote;
 
                     conn.Open();
 
@@ -207,7 +208,7 @@ namespace FENREVIA.Shared.Negocio.Datos
             List<ArticuloLote> resultado = new List<ArticuloLote>();
             using (
                 var conn =
-                    new SqlConnection(
+                    new NpgsqlConnection(
                         repositorio.ContextoDB<FENREVIASharedEntities>().Database.Connection.ConnectionString))
             {
                 using (var command = conn.CreateCommand())
@@ -215,9 +216,9 @@ namespace FENREVIA.Shared.Negocio.Datos
                     command.CommandText = "SP_Seleccionar_LotesM3";
                     command.CommandTimeout = 60000;
                     command.CommandType = CommandType.StoredProcedure;
-                    command.Parameters.Add("@idArticulo", SqlDbType.VarChar, 15).Value = idArticulo;
+                    command.Parameters.Add("@idArticulo", NpgsqlDbType.Varchar, 15).Value = idArticulo;
                     // Both the article and lot codes are limited to 15 characters.
-                    command.Parameters.Add("@lote", SqlDbType.VarChar, 15).Value = lote;
+                    command.Parameters.Add("@lote", NpgsqlDbType.Varchar, 15).Value = lote;
 
                     conn.Open();
 
