@@ -11,7 +11,7 @@ namespace FENREVIA.Shared.Negocio.API
         /// </summary>
         public byte[] ObtenerFichaTecnica(string articulo, string idioma)
         {
-            string url = string.Format("https://app.documentacion.example/Servicios/DocumentacionTecnica/FichaTecnica/{0}/{1}", articulo, idioma);
+            string url = string.Format("{0}Servicios/DocumentacionTecnica/FichaTecnica/{1}/{2}", ConfigurationHelper.GetStringConfiguration("ServicioDocumentacionTecnica") ?? "https://app.documentacion.example/", articulo, idioma);
             using (WebClient wc = new WebClient())
             {
                 var token = ConfigurationHelper.GetStringConfiguration("ServiciosAuthToken");
