@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using FENREVIA.OfertasApp.Helper;
 using FENREVIA.OfertasApp.ViewModels;
-using FENREVIA.OfertasAPP.Negocio.General;
-using FENREVIA.OfertasAPP.Negocio.Modelo;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using FENREVIA.OfertasAPP.Negocio.Helpers;
 
 namespace FENREVIA.OfertasAPP.Negocio.Data
 {
@@ -9,7 +10,7 @@ namespace FENREVIA.OfertasAPP.Negocio.Data
     {
         internal static HttpClient GetHttpClient()
         {
-            string user = "webservice"; string pwd = "<password>";
+            string user = Settings.ServiceUser; string pwd = Settings.ServicePassword;
             var handler = new HttpClientHandler()
             {
                 Credentials = new NetworkCredential(user, pwd)
@@ -17,7 +18,7 @@ namespace FENREVIA.OfertasAPP.Negocio.Data
            
             HttpClient client = new HttpClient(handler)
             {
-                BaseAddress = new Uri("https://app.offers-service.example")
+                BaseAddress = new Uri(Settings.ServiceBaseAddress)
             };
 
             // clear any default request header accept types

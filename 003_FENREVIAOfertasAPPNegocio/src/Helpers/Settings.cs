@@ -52,6 +52,18 @@ namespace FENREVIA.OfertasAPP.Negocio.Helpers
             get => AppSettings.GetValueOrDefault(IsRememberTokenKey, IsRememberTokenDefault);
             set => AppSettings.AddOrUpdateValue(IsRememberTokenKey, value);
         }
+
+        // The service the app calls and its credentials: set on the device (the console device
+        // stand-in's --service), pointing at this machine by default.
+        public static string ServiceBaseAddress
+        {
+            get => AppSettings.GetValueOrDefault("serviceBaseAddress_key", "http://127.0.0.1:18080/");
+            set => AppSettings.AddOrUpdateValue("serviceBaseAddress_key", value);
+        }
+
+        public static string ServiceUser => AppSettings.GetValueOrDefault("serviceUser_key", "webservice");
+
+        public static string ServicePassword => AppSettings.GetValueOrDefault("servicePassword_key", string.Empty);
         #endregion
     }
 }
