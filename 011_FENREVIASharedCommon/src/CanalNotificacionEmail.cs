@@ -1,3 +1,5 @@
+using System.Configuration;
+using System.Net.Configuration;
 using System.Net.Mail;
 using FENREVIA.Shared.Common.Interfaces;
 
@@ -20,6 +22,13 @@ namespace FENREVIA.Shared.Common
         {
             using (var cliente = new SmtpClient())
             {
+                // Mono's SmtpClient takes host and port from mailSettings but not the pickup directory delivery.
+                var smtp = ConfigurationManager.GetSection("system.net/mailSettings/smtp") as SmtpSection;
+                if (smtp != null && smtp.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+                {
+                    cliente.DeliveryMethod = smtp.DeliveryMethod;
+                    cliente.PickupDirectoryLocation = smtp.SpecifiedPickupDirectory.PickupDirectoryLocation;
+                }
                 cliente.Send(_mensaje);
             }
         }
