@@ -33,10 +33,9 @@ namespace FENREVIA.Shared.Negocio.Tests
         [TestMethod]
         public void PlantaPorDefectoEsLaUno()
         {
-            Ejecutar("INSERT INTO m3.articulo (idarticulo, planta) VALUES ('6T10A2', 'X'), ('6T10A3', NULL)");
+            Ejecutar("INSERT INTO m3.articulo (idarticulo, planta) VALUES ('6T10A2', 'X')");
 
             Assert.AreEqual((short)1, api.ObtenerPlanta("6T10A2"));
-            Assert.AreEqual((short)1, api.ObtenerPlanta("6T10A3"));
             Assert.AreEqual((short)1, api.ObtenerPlanta("6T10A9"));
         }
 

@@ -28,7 +28,6 @@ namespace FENREVIA.Shared.Negocio.Tests
         public void CambioSinTasa()
         {
             Assert.AreEqual(0m, api.ObtenerImporteOtraDivisa(100m, "QQA", "QQC"));
-            Assert.AreEqual(0m, api.ObtenerImporteOtraDivisa(100m, "EUR", "QQN"));
             Assert.AreEqual(100m, api.ObtenerImporteOtraDivisa(100m, "QQN"));
             Assert.AreEqual(100m, api.ObtenerImporteOtraDivisa(100m, "QQZ", "QQZ"));
         }

@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Configuration;
 using System.Net.Mail;
 using System.Text;
-using System.Threading.Tasks;
 using FENREVIA.Shared.Negocio.API;
 using FENREVIA.Shared.Negocio.Dominio;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -28,6 +27,10 @@ namespace FENREVIA.Shared.Negocio.Tests
         [TestMethod]
         public void ColaDeCorreo()
         {
+            if (Directory.Exists(Buzon))
+            {
+                Directory.Delete(Buzon, true);
+            }
             Directory.CreateDirectory(Buzon);
             var servicio = new HttpListener();
             servicio.Prefixes.Add(ConfigurationManager.AppSettings["ServicioEnvioMailsServer"]);
@@ -48,14 +51,15 @@ namespace FENREVIA.Shared.Negocio.Tests
                 Assert.AreEqual("cliente@localhost|copia@localhost|0|1", Ejecutar(@"SELECT m.""to"" || '|' || m.cc || '|' || m.estado || '|' || count(a.*)
                     FROM shared.mensajeemail m JOIN shared.mensajeemail_adjunto a USING (idmensajeemail) WHERE m.codigo = @p0 GROUP BY m.idmensajeemail", codigo));
 
-                var antes = Directory.GetFiles(Buzon).Length;
                 new EnvioSharedAPI().EnviarMensajeEmail(codigo);
                 contexto.Response.Close();
 
                 Assert.AreEqual((short)1, Ejecutar("SELECT estado FROM shared.mensajeemail WHERE codigo = @p0 AND fechaenvio IS NOT NULL", codigo));
-                var correo = Directory.GetFiles(Buzon).Select(File.ReadAllText).Single(t => t.Contains(codigo.ToString()) || t.Contains("T10 Oferta") && t.Contains("oferta.pdf"));
-                StringAssert.Contains(correo, "cliente@localhost");
-                Assert.AreEqual(antes + 1, Directory.GetFiles(Buzon).Length);
+                var correo = File.ReadAllText(Directory.GetFiles(Buzon).Single());
+                foreach (var texto in new[] { "T10 Oferta", "cliente@localhost", "copia@localhost", "oferta.pdf" })
+                {
+                    StringAssert.Contains(correo, texto);
+                }
             }
             finally
             {
