@@ -4,7 +4,8 @@ using FENREVIA.Shared.Common.Data;
 using System.Data.Entity;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
+using Npgsql;
+using NpgsqlTypes;
 using System;
 
 namespace FENREVIA.Ofertas.Negocio.Datos
@@ -57,28 +58,28 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 
         /// <summary>
         /// Null optional filters are sent as 0, so the procedure receives 0 rather than DBNull for
-        /// "not given". The command runs on the context's connection and SqlDataAdapter opens and
+        /// "not given". The command runs on the context's connection and NpgsqlDataAdapter opens and
         /// closes it if it is closed.
         /// </summary>
         public DataTable SeleccionarValoresCriterioBase(short idCalculo, short idNegocio, int? idEscaladoCoste, short? idAplicacion, short? idEscaladoKg, short idTipoPrecio)
         {
             DataTable dt = new DataTable("Resultados");
 
-            using (SqlCommand comando = (Contexto.Database.Connection as SqlConnection).CreateCommand())
+            using (NpgsqlCommand comando = (Contexto.Database.Connection as NpgsqlConnection).CreateCommand())
             {
                 comando.CommandText = "SP_Calculo_ObtenerValoresCriterioBase";
                 // CommandTimeout is in seconds, so 60000 is roughly 16.7 hours.
                 comando.CommandTimeout = 60000;
                 comando.CommandType = CommandType.StoredProcedure;
 
-                comando.Parameters.Add("@idCalculo", SqlDbType.SmallInt).Value = idCalculo;
-                comando.Parameters.Add("@idNegocio", SqlDbType.SmallInt).Value = idNegocio;
-                comando.Parameters.Add("@idEscaladoCoste", SqlDbType.Int).Value = idEscaladoCoste ?? 0;
-                comando.Parameters.Add("@idAplicacion", SqlDbType.SmallInt).Value = idAplicacion ?? 0;
-                comando.Parameters.Add("@idEscaladoKg", SqlDbType.SmallInt).Value = idEscaladoKg ?? 0;
-                comando.Parameters.Add("@idTipoPrecio", SqlDbType.SmallInt).Value = idTipoPrecio;
+                comando.Parameters.Add("@idCalculo", NpgsqlDbType.Smallint).Value = idCalculo;
+                comando.Parameters.Add("@idNegocio", NpgsqlDbType.Smallint).Value = idNegocio;
+                comando.Parameters.Add("@idEscaladoCoste", NpgsqlDbType.Integer).Value = idEscaladoCoste ?? 0;
+                comando.Parameters.Add("@idAplicacion", NpgsqlDbType.Smallint).Value = idAplicacion ?? 0;
+                comando.Parameters.Add("@idEscaladoKg", NpgsqlDbType.Smallint).Value = idEscaladoKg ?? 0;
+                comando.Parameters.Add("@idTipoPrecio", NpgsqlDbType.Smallint).Value = idTipoPrecio;
 
-                using (SqlDataAdapter adapter = new SqlDataAdapter(comando))
+                using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(comando))
                 {
                     adapter.Fill(dt);
                     return dt;
@@ -90,17 +91,17 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         {
             DataTable dt = new DataTable("Resultados");
 
-            using (SqlCommand comando = (Contexto.Database.Connection as SqlConnection).CreateCommand())
+            using (NpgsqlCommand comando = (Contexto.Database.Connection as NpgsqlConnection).CreateCommand())
             {
                 comando.CommandText = "SP_Calculo_ObtenerValoresAjusteKg";
                 comando.CommandTimeout = 60000;
                 comando.CommandType = CommandType.StoredProcedure;
 
-                comando.Parameters.Add("@idCalculo", SqlDbType.SmallInt).Value = idCalculo;
-                comando.Parameters.Add("@idNegocio", SqlDbType.SmallInt).Value = idNegocio;
-                comando.Parameters.Add("@idTipoPrecio", SqlDbType.SmallInt).Value = idTipoPrecio;
+                comando.Parameters.Add("@idCalculo", NpgsqlDbType.Smallint).Value = idCalculo;
+                comando.Parameters.Add("@idNegocio", NpgsqlDbType.Smallint).Value = idNegocio;
+                comando.Parameters.Add("@idTipoPrecio", NpgsqlDbType.Smallint).Value = idTipoPrecio;
 
-                using (SqlDataAdapter adapter = new SqlDataAdapter(comando))
+                using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(comando))
                 {
                     adapter.Fill(dt);
                     return dt;
@@ -130,16 +131,16 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         {
             DataTable dt = new DataTable("Resultados");
 
-            using (SqlCommand comando = (Contexto.Database.Connection as SqlConnection).CreateCommand())
+            using (NpgsqlCommand comando = (Contexto.Database.Connection as NpgsqlConnection).CreateCommand())
             {
                 comando.CommandText = "SP_Calculo_ObtenerValoresZona";
                 comando.CommandTimeout = 60000;
                 comando.CommandType = CommandType.StoredProcedure;
 
-                comando.Parameters.Add("@idCalculo", SqlDbType.SmallInt).Value = idCalculo;
-                comando.Parameters.Add("@idTipoPrecio", SqlDbType.SmallInt).Value = idTipoPrecio;
+                comando.Parameters.Add("@idCalculo", NpgsqlDbType.Smallint).Value = idCalculo;
+                comando.Parameters.Add("@idTipoPrecio", NpgsqlDbType.Smallint).Value = idTipoPrecio;
 
-                using (SqlDataAdapter adapter = new SqlDataAdapter(comando))
+                using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(comando))
                 {
                     adapter.Fill(dt);
                     return dt;
@@ -151,16 +152,16 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         {
             DataTable dt = new DataTable("Resultados");
 
-            using (SqlCommand comando = (Contexto.Database.Connection as SqlConnection).CreateCommand())
+            using (NpgsqlCommand comando = (Contexto.Database.Connection as NpgsqlConnection).CreateCommand())
             {
                 comando.CommandText = "SP_Calculo_ObtenerValoresPolimero";
                 comando.CommandTimeout = 60000;
                 comando.CommandType = CommandType.StoredProcedure;
 
-                comando.Parameters.Add("@idCalculo", SqlDbType.SmallInt).Value = idCalculo;
-                comando.Parameters.Add("@idTipoPrecio", SqlDbType.SmallInt).Value = idTipoPrecio;
+                comando.Parameters.Add("@idCalculo", NpgsqlDbType.Smallint).Value = idCalculo;
+                comando.Parameters.Add("@idTipoPrecio", NpgsqlDbType.Smallint).Value = idTipoPrecio;
 
-                using (SqlDataAdapter adapter = new SqlDataAdapter(comando))
+                using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(comando))
                 {
                     adapter.Fill(dt);
                     return dt;
@@ -264,17 +265,17 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 
             // Disposing this connection closes the context's own connection, so later context use
             // must reopen it. Opening an already open connection throws.
-            using (SqlConnection cnn = Contexto.Database.Connection as SqlConnection)
+            using (NpgsqlConnection cnn = Contexto.Database.Connection as NpgsqlConnection)
             {
-                SqlCommand dbCommand = cnn.CreateCommand();
+                NpgsqlCommand dbCommand = cnn.CreateCommand();
                 string sSql = "SP_InterfaseM3_PrecioCatalogo";
                 dbCommand.CommandText = sSql;
                 dbCommand.CommandTimeout = 60000;
                 dbCommand.CommandType = CommandType.StoredProcedure;
 
-                dbCommand.Parameters.Add("@articulo", SqlDbType.VarChar).Value = idArticulo;
+                dbCommand.Parameters.Add("@articulo", NpgsqlDbType.Varchar).Value = (object)idArticulo ?? DBNull.Value;
                 // A null currency is sent as an empty string, not DBNull.
-                dbCommand.Parameters.Add("@moneda", SqlDbType.VarChar).Value = moneda ?? string.Empty;
+                dbCommand.Parameters.Add("@moneda", NpgsqlDbType.Varchar).Value = moneda ?? string.Empty;
 
 
                 cnn.Open();
@@ -303,21 +304,21 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         internal DataTable ObtenerHistoricoPreciosCliente(string idArticulo, string idCliente, string moneda)
         {
             DataTable dt = new DataTable();
-            using (SqlConnection cnn = Contexto.Database.Connection as SqlConnection)
+            using (NpgsqlConnection cnn = Contexto.Database.Connection as NpgsqlConnection)
             {
-                SqlCommand dbCommand = cnn.CreateCommand();
-                string sSql = "[SP_InterfaseM3_ObtenerPreciosCliente]";
+                NpgsqlCommand dbCommand = cnn.CreateCommand();
+                string sSql = "SP_InterfaseM3_ObtenerPreciosCliente";
                 dbCommand.CommandText = sSql;
                 dbCommand.CommandTimeout = 60000;
                 dbCommand.CommandType = CommandType.StoredProcedure;
 
-                dbCommand.Parameters.Add("@articulo", SqlDbType.VarChar).Value = idArticulo;
-                dbCommand.Parameters.Add("@cliente", SqlDbType.VarChar).Value = idCliente;
-                dbCommand.Parameters.Add("@moneda", SqlDbType.VarChar).Value = moneda ?? string.Empty;
+                dbCommand.Parameters.Add("@articulo", NpgsqlDbType.Varchar).Value = (object)idArticulo ?? DBNull.Value;
+                dbCommand.Parameters.Add("@cliente", NpgsqlDbType.Varchar).Value = (object)idCliente ?? DBNull.Value;
+                dbCommand.Parameters.Add("@moneda", NpgsqlDbType.Varchar).Value = moneda ?? string.Empty;
 
                 cnn.Open();
 
-                using (SqlDataAdapter da = new SqlDataAdapter(dbCommand))
+                using (NpgsqlDataAdapter da = new NpgsqlDataAdapter(dbCommand))
                 {
                     da.Fill(dt);
                     return dt;
@@ -328,21 +329,21 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         internal DataTable ObtenerHistoricoPreciosOtrosCliente(string idArticulo, string idCliente, string moneda)
         {
             DataTable dt = new DataTable();
-            using (SqlConnection cnn = Contexto.Database.Connection as SqlConnection)
+            using (NpgsqlConnection cnn = Contexto.Database.Connection as NpgsqlConnection)
             {
-                SqlCommand dbCommand = cnn.CreateCommand();
-                string sSql = "[SP_InterfaseM3_ObtenerPreciosOtrosClientes]";
+                NpgsqlCommand dbCommand = cnn.CreateCommand();
+                string sSql = "SP_InterfaseM3_ObtenerPreciosOtrosClientes";
                 dbCommand.CommandText = sSql;
                 dbCommand.CommandTimeout = 60000;
                 dbCommand.CommandType = CommandType.StoredProcedure;
 
-                dbCommand.Parameters.Add("@articulo", SqlDbType.VarChar).Value = idArticulo;
-                dbCommand.Parameters.Add("@cliente", SqlDbType.VarChar).Value = idCliente;
-                dbCommand.Parameters.Add("@moneda", SqlDbType.VarChar).Value = moneda ?? string.Empty;
+                dbCommand.Parameters.Add("@articulo", NpgsqlDbType.Varchar).Value = (object)idArticulo ?? DBNull.Value;
+                dbCommand.Parameters.Add("@cliente", NpgsqlDbType.Varchar).Value = (object)idCliente ?? DBNull.Value;
+                dbCommand.Parameters.Add("@moneda", NpgsqlDbType.Varchar).Value = moneda ?? string.Empty;
 
                 cnn.Open();
 
-                using (SqlDataAdapter da = new SqlDataAdapter(dbCommand))
+                using (NpgsqlDataAdapter da = new NpgsqlDataAdapter(dbCommand))
                 {
                     da.Fill(dt);
                     return dt;
@@ -355,7 +356,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         /// short is a kg tier, e.g. a column "500" holding 1.2 becomes PreciosEscalado[500] = 1.2.
         /// Null cells are skipped, and columns with non-numeric names are ignored.
         /// </summary>
-        private List<Precio> FillPrecios(SqlDataReader dr)
+        private List<Precio> FillPrecios(NpgsqlDataReader dr)
         {
             var lista = new List<Precio>();
 

@@ -2,7 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity;
-using System.Data.SqlClient;
+using Npgsql;
+using NpgsqlTypes;
 using System.Linq;
 using System.Linq.Expressions;
 using FENREVIA.Shared.Common.Data;
@@ -30,13 +31,13 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         {
             // This uses its own connection, built from the context's connection string, so the
             // integration runs outside EF's connection and is disposed here.
-            using (SqlConnection connection = new SqlConnection(this.Contexto.Database.Connection.ConnectionString))
-            using (SqlCommand command = connection.CreateCommand())
+            using (NpgsqlConnection connection = new NpgsqlConnection(this.Contexto.Database.Connection.ConnectionString))
+            using (NpgsqlCommand command = connection.CreateCommand())
             {
                 command.CommandText = "SP_InterfaseM3_GuardarOferta";
                 command.CommandTimeout = 60000;
                 command.CommandType = CommandType.StoredProcedure;
-                command.Parameters.Add("@idOferta", SqlDbType.Int).Value = idOferta;
+                command.Parameters.Add("@idOferta", NpgsqlDbType.Integer).Value = idOferta;
 
                 connection.Open();
 
@@ -64,27 +65,27 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 
             // The context's own connection is wrapped in using, so it is disposed when the block
             // ends.
-            using (SqlConnection connection = (SqlConnection)this.Contexto.Database.Connection)
+            using (NpgsqlConnection connection = (NpgsqlConnection)this.Contexto.Database.Connection)
             {
-                SqlCommand command = connection.CreateCommand();
+                NpgsqlCommand command = connection.CreateCommand();
                 command.CommandText = "SP_ConsultaOfertas";
                 command.CommandTimeout = 60000;
                 command.CommandType = CommandType.StoredProcedure;
-                command.Parameters.Add("@negocio", SqlDbType.Int).Value = negocio;
+                command.Parameters.Add("@negocio", NpgsqlDbType.Integer).Value = negocio;
                 // Only the date part of the range bounds is sent to the procedure.
-                command.Parameters.Add("@fechaDesde", SqlDbType.DateTime).Value = fechaDesde.Date;
-                command.Parameters.Add("@fechaHasta", SqlDbType.DateTime).Value = fechaHasta.Date;
-                command.Parameters.Add("@descripcion", SqlDbType.VarChar, 100).Value = descripcion;
-                command.Parameters.Add("@representante", SqlDbType.VarChar, 15).Value = representante;
-                command.Parameters.Add("@cliente", SqlDbType.VarChar, 15).Value = cliente;
-                command.Parameters.Add("@asistente", SqlDbType.VarChar, 15).Value = asistente;
-                command.Parameters.Add("@articulo", SqlDbType.VarChar, 15).Value = articulo;
-                command.Parameters.Add("@impresa", SqlDbType.Bit).Value = ofertasImpresas;
-                command.Parameters.Add("@historicas", SqlDbType.Bit).Value = ofertasHistoricas;
+                command.Parameters.Add("@fechaDesde", NpgsqlDbType.Timestamp).Value = fechaDesde.Date;
+                command.Parameters.Add("@fechaHasta", NpgsqlDbType.Timestamp).Value = fechaHasta.Date;
+                command.Parameters.Add("@descripcion", NpgsqlDbType.Varchar, 100).Value = (object)descripcion ?? DBNull.Value;
+                command.Parameters.Add("@representante", NpgsqlDbType.Varchar, 15).Value = (object)representante ?? DBNull.Value;
+                command.Parameters.Add("@cliente", NpgsqlDbType.Varchar, 15).Value = (object)cliente ?? DBNull.Value;
+                command.Parameters.Add("@asistente", NpgsqlDbType.Varchar, 15).Value = (object)asistente ?? DBNull.Value;
+                command.Parameters.Add("@articulo", NpgsqlDbType.Varchar, 15).Value = (object)articulo ?? DBNull.Value;
+                command.Parameters.Add("@impresa", NpgsqlDbType.Boolean).Value = ofertasImpresas;
+                command.Parameters.Add("@historicas", NpgsqlDbType.Boolean).Value = ofertasHistoricas;
 
                 connection.Open();
 
-                SqlDataReader reader = command.ExecuteReader();
+                NpgsqlDataReader reader = command.ExecuteReader();
                 while (reader.Read())
                 {
                     DatosOferta oferta = new DatosOferta();
@@ -148,18 +149,18 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         {
             List<DatosOferta> ofertas = new List<DatosOferta>();
 
-            using (SqlConnection connection = (SqlConnection)this.Contexto.Database.Connection)
+            using (NpgsqlConnection connection = (NpgsqlConnection)this.Contexto.Database.Connection)
             {
-                SqlCommand command = connection.CreateCommand();
+                NpgsqlCommand command = connection.CreateCommand();
                 command.CommandText = "SP_ConsultaArticuloOfertadoCliente";
                 command.CommandTimeout = 60000;
                 command.CommandType = CommandType.StoredProcedure;
-                command.Parameters.Add("@IdArticulo", SqlDbType.VarChar).Value = idArticulo;
-                command.Parameters.Add("@IdCliente", SqlDbType.VarChar).Value = idCliente;
+                command.Parameters.Add("@IdArticulo", NpgsqlDbType.Varchar).Value = (object)idArticulo ?? DBNull.Value;
+                command.Parameters.Add("@IdCliente", NpgsqlDbType.Varchar).Value = (object)idCliente ?? DBNull.Value;
 
                 connection.Open();
 
-                SqlDataReader reader = command.ExecuteReader();
+                NpgsqlDataReader reader = command.ExecuteReader();
                 while (reader.Read())
                 {
                     DatosOferta oferta = new DatosOferta();
@@ -287,17 +288,17 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         {
             List<PrecioEscaladoTarifa> resultado = new List<PrecioEscaladoTarifa>();
 
-            using (SqlConnection connection = (SqlConnection)this.Contexto.Database.Connection)
+            using (NpgsqlConnection connection = (NpgsqlConnection)this.Contexto.Database.Connection)
             {
-                SqlCommand command = connection.CreateCommand();
+                NpgsqlCommand command = connection.CreateCommand();
                 command.CommandText = "SP_InterfaseM3_ObtenerPreciosTarifa";
                 command.CommandTimeout = 60000;
                 command.CommandType = CommandType.StoredProcedure;
-                command.Parameters.Add("@idOferta", SqlDbType.Int).Value = idOferta;
+                command.Parameters.Add("@idOferta", NpgsqlDbType.Integer).Value = idOferta;
 
                 connection.Open();
 
-                SqlDataReader reader = command.ExecuteReader();
+                NpgsqlDataReader reader = command.ExecuteReader();
                 while (reader.Read())
                 {
                     PrecioEscaladoTarifa precio = new PrecioEscaladoTarifa();
@@ -359,21 +360,21 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         internal bool ValidarFechasVigencia(DateTime fechaInicio, DateTime fechaFin, string idCliente, string moneda, bool esSPOT)
         {
             bool resultado = false;
-            using (SqlConnection connection = (SqlConnection)this.Contexto.Database.Connection)
+            using (NpgsqlConnection connection = (NpgsqlConnection)this.Contexto.Database.Connection)
             {
-                SqlCommand command = connection.CreateCommand();
+                NpgsqlCommand command = connection.CreateCommand();
                 command.CommandText = "SP_InterfaseM3_ValidarFechasVigencia";
                 command.CommandTimeout = 60000;
                 command.CommandType = CommandType.StoredProcedure;
-                command.Parameters.Add("@fechaInicio", SqlDbType.DateTime).Value = fechaInicio;
-                command.Parameters.Add("@fechaFin", SqlDbType.DateTime).Value = fechaFin;
-                command.Parameters.Add("@idCliente", SqlDbType.VarChar, 15).Value = idCliente;
+                command.Parameters.Add("@fechaInicio", NpgsqlDbType.Timestamp).Value = fechaInicio;
+                command.Parameters.Add("@fechaFin", NpgsqlDbType.Timestamp).Value = fechaFin;
+                command.Parameters.Add("@idCliente", NpgsqlDbType.Varchar, 15).Value = (object)idCliente ?? DBNull.Value;
                 // A null currency is sent as an empty string rather than DBNull.
-                command.Parameters.Add("@moneda", SqlDbType.VarChar).Value = moneda ?? string.Empty;
-                command.Parameters.Add("@esSPOT", SqlDbType.Bit).Value = (esSPOT) ? 1 : 0;
+                command.Parameters.Add("@moneda", NpgsqlDbType.Varchar).Value = moneda ?? string.Empty;
+                command.Parameters.Add("@esSPOT", NpgsqlDbType.Boolean).Value = esSPOT;
 
                 connection.Open();
-                SqlDataReader reader = command.ExecuteReader();
+                NpgsqlDataReader reader = command.ExecuteReader();
                 if (reader.Read())
                 {
                     resultado = true;

@@ -2,7 +2,8 @@ using FENREVIA.Ofertas.Negocio.Modelo;
 using FENREVIA.Shared.Common.Data;
 using System;
 using System.Data;
-using System.Data.SqlClient;
+using Npgsql;
+using NpgsqlTypes;
 using System.Linq;
 
 namespace FENREVIA.Ofertas.Negocio.Datos
@@ -25,30 +26,30 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 
             // Disposing this connection closes the context's own connection, so each query method
             // is meant to be called once per context.
-            using (SqlConnection cn = Contexto.Database.Connection as SqlConnection)
+            using (NpgsqlConnection cn = Contexto.Database.Connection as NpgsqlConnection)
             {
-                SqlCommand comando = cn.CreateCommand();
+                NpgsqlCommand comando = cn.CreateCommand();
                 comando.CommandText = "SP_InterfaseM3_ConsultaTarifas";
                 // CommandTimeout is in seconds, so 60000 is about 16.7 hours.
                 comando.CommandTimeout = 60000;
                 comando.CommandType = CommandType.StoredProcedure;
-                comando.Parameters.Add("@grupoCliente", SqlDbType.VarChar, 15).Value = filtro.Grupo; ;
-                comando.Parameters.Add("@cliente", SqlDbType.VarChar, 15).Value = filtro.Cliente;
-                comando.Parameters.Add("@clienteFinal", SqlDbType.VarChar, 15).Value = filtro.ClienteFinal;
-                comando.Parameters.Add("@representante", SqlDbType.VarChar, 15).Value = filtro.Representante;
-                comando.Parameters.Add("@articulo", SqlDbType.VarChar, 15).Value = filtro.Articulo;
-                comando.Parameters.Add("@tipoTarifa", SqlDbType.VarChar, 2).Value = filtro.ListaPrecios;
-                comando.Parameters.Add("@fecha", SqlDbType.DateTime).Value = filtro.Fecha.HasValue ? filtro.Fecha.Value : (object)DBNull.Value;
-                comando.Parameters.Add("@verHistorico", SqlDbType.Bit).Value = filtro.VerHistorico;
-                comando.Parameters.Add("@verCoste", SqlDbType.Bit).Value = filtro.VerCoste;
-                comando.Parameters.Add("@verReferenciaInterna", SqlDbType.Bit).Value = filtro.VerReferenciaInterna;
+                comando.Parameters.Add("@grupoCliente", NpgsqlDbType.Varchar, 15).Value = (object)filtro.Grupo ?? DBNull.Value;
+                comando.Parameters.Add("@cliente", NpgsqlDbType.Varchar, 15).Value = (object)filtro.Cliente ?? DBNull.Value;
+                comando.Parameters.Add("@clienteFinal", NpgsqlDbType.Varchar, 15).Value = (object)filtro.ClienteFinal ?? DBNull.Value;
+                comando.Parameters.Add("@representante", NpgsqlDbType.Varchar, 15).Value = (object)filtro.Representante ?? DBNull.Value;
+                comando.Parameters.Add("@articulo", NpgsqlDbType.Varchar, 15).Value = (object)filtro.Articulo ?? DBNull.Value;
+                comando.Parameters.Add("@tipoTarifa", NpgsqlDbType.Varchar, 2).Value = (object)filtro.ListaPrecios ?? DBNull.Value;
+                comando.Parameters.Add("@fecha", NpgsqlDbType.Timestamp).Value = filtro.Fecha.HasValue ? filtro.Fecha.Value : (object)DBNull.Value;
+                comando.Parameters.Add("@verHistorico", NpgsqlDbType.Boolean).Value = filtro.VerHistorico;
+                comando.Parameters.Add("@verCoste", NpgsqlDbType.Boolean).Value = filtro.VerCoste;
+                comando.Parameters.Add("@verReferenciaInterna", NpgsqlDbType.Boolean).Value = filtro.VerReferenciaInterna;
                 // Allowed assistants are sent as one comma-separated string. It is sent with a
                 // size of 200, so a longer list gets cut short.
-                comando.Parameters.Add("@listaAsistentes", SqlDbType.VarChar, 200).Value = string.Join(",", filtro.AsistentesPermitidas.ToArray());
+                comando.Parameters.Add("@listaAsistentes", NpgsqlDbType.Varchar, 200).Value = string.Join(",", filtro.AsistentesPermitidas.ToArray());
 
                 cn.Open();
 
-                using (SqlDataAdapter adapter = new SqlDataAdapter(comando))
+                using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(comando))
                 {
                     adapter.Fill(ds);
                     // Only the first result set from the procedure is returned.
@@ -61,25 +62,25 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 		{
 			DataSet ds = new DataSet();
 
-			using (SqlConnection cn = Contexto.Database.Connection as SqlConnection)
+			using (NpgsqlConnection cn = Contexto.Database.Connection as NpgsqlConnection)
 			{
-				SqlCommand comando = cn.CreateCommand();
+				NpgsqlCommand comando = cn.CreateCommand();
 				comando.CommandText = "SP_InterfaseM3_ConsultaComparativaVA";
 				comando.CommandTimeout = 60000;
 				comando.CommandType = CommandType.StoredProcedure;
-				comando.Parameters.Add("@grupoCliente", SqlDbType.VarChar, 15).Value = filtro.Grupo; ;
-				comando.Parameters.Add("@cliente", SqlDbType.VarChar, 15).Value = filtro.Cliente;
-				comando.Parameters.Add("@clienteFinal", SqlDbType.VarChar, 15).Value = filtro.ClienteFinal;
-				comando.Parameters.Add("@articulo", SqlDbType.VarChar, 15).Value = filtro.Articulo;
-				comando.Parameters.Add("@verReferenciaInterna", SqlDbType.Bit).Value = filtro.VerReferenciaInterna;
+				comando.Parameters.Add("@grupoCliente", NpgsqlDbType.Varchar, 15).Value = (object)filtro.Grupo ?? DBNull.Value;
+				comando.Parameters.Add("@cliente", NpgsqlDbType.Varchar, 15).Value = (object)filtro.Cliente ?? DBNull.Value;
+				comando.Parameters.Add("@clienteFinal", NpgsqlDbType.Varchar, 15).Value = (object)filtro.ClienteFinal ?? DBNull.Value;
+				comando.Parameters.Add("@articulo", NpgsqlDbType.Varchar, 15).Value = (object)filtro.Articulo ?? DBNull.Value;
+				comando.Parameters.Add("@verReferenciaInterna", NpgsqlDbType.Boolean).Value = filtro.VerReferenciaInterna;
 				// A null EscaladoKg is passed through DbHelper, presumably as DBNull, to mean no
 				// scale filter.
-				comando.Parameters.Add("@escaladoKg", SqlDbType.Int).Value = DbHelper.ToADOParameterValue(filtro.EscaladoKg, true);
-				comando.Parameters.Add("@listaAsistentes", SqlDbType.VarChar, 200).Value = string.Join(",", filtro.AsistentesPermitidas.ToArray());
+				comando.Parameters.Add("@escaladoKg", NpgsqlDbType.Integer).Value = DbHelper.ToADOParameterValue(filtro.EscaladoKg, true);
+				comando.Parameters.Add("@listaAsistentes", NpgsqlDbType.Varchar, 200).Value = string.Join(",", filtro.AsistentesPermitidas.ToArray());
 
 				cn.Open();
 
-				using (SqlDataAdapter adapter = new SqlDataAdapter(comando))
+				using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(comando))
 				{
 					adapter.Fill(ds);
 					return ds.Tables[0];
@@ -97,14 +98,14 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 
         internal void IncrementarPrecios(int idIncrementoPrecios)
         {
-            using (SqlConnection cn = Contexto.Database.Connection as SqlConnection)
+            using (NpgsqlConnection cn = Contexto.Database.Connection as NpgsqlConnection)
             {
-                using (SqlCommand comando = cn.CreateCommand())
+                using (NpgsqlCommand comando = cn.CreateCommand())
                 {
                     comando.CommandText = "SP_InterfaseM3_IncrementarPrecios";
                     comando.CommandTimeout = 60000;
                     comando.CommandType = CommandType.StoredProcedure;
-                    comando.Parameters.Add("@idIncrementoPrecios", SqlDbType.Int).Value = idIncrementoPrecios;
+                    comando.Parameters.Add("@idIncrementoPrecios", NpgsqlDbType.Integer).Value = idIncrementoPrecios;
 
                     cn.Open();
 
@@ -122,20 +123,20 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 		{
 			DataSet ds = new DataSet();
 
-			using (SqlConnection cn = Contexto.Database.Connection as SqlConnection)
+			using (NpgsqlConnection cn = Contexto.Database.Connection as NpgsqlConnection)
 			{
-				SqlCommand comando = cn.CreateCommand();
+				NpgsqlCommand comando = cn.CreateCommand();
 				comando.CommandText = "SP_InterfaseM3_ExisteTarifaFutura";
 				comando.CommandTimeout = 60000;
 				comando.CommandType = CommandType.StoredProcedure;
-				comando.Parameters.Add("@cliente", SqlDbType.VarChar, 15).Value = cliente;
+				comando.Parameters.Add("@cliente", NpgsqlDbType.Varchar, 15).Value = (object)cliente ?? DBNull.Value;
 				// A null currency is sent as an empty string, never as DBNull.
-				comando.Parameters.Add("@moneda", SqlDbType.VarChar).Value = moneda ?? string.Empty;
-				comando.Parameters.Add("@fechaInicio", SqlDbType.DateTime).Value = fechaInicio;
+				comando.Parameters.Add("@moneda", NpgsqlDbType.Varchar).Value = moneda ?? string.Empty;
+				comando.Parameters.Add("@fechaInicio", NpgsqlDbType.Timestamp).Value = fechaInicio;
 
 				cn.Open();
 
-				using (SqlDataAdapter adapter = new SqlDataAdapter(comando))
+				using (NpgsqlDataAdapter adapter = new NpgsqlDataAdapter(comando))
 				{
 					adapter.Fill(ds);
 					return ds.Tables[0];
