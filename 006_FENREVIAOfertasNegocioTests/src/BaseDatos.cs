@@ -1,0 +1,112 @@
+using System;
+using System.Configuration;
+using System.Data.Entity.Core.EntityClient;
+using System.Linq;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+using Npgsql;
+
+namespace FENREVIA.Ofertas.Negocio.Tests
+{
+    /// <summary>
+    /// Tests that put their own rows into the offers database (sql/ofertas.sql, loaded by .ci/run). Their rows use
+    /// businesses and polymers from 32001 and codes holding "T06" (customers T06..., articles 6T06...), and are removed
+    /// before and after each test.
+    /// </summary>
+    public abstract class PruebaBaseDatos
+    {
+        protected static readonly short[] Escalados = ListaEscaladosKg.EscaladosKg.ToArray();
+
+        private const string Limpieza = @"
+            DELETE FROM ofertas.oferta WHERE idnegocio >= 32001;
+            DELETE FROM ofertas.calculo_valores WHERE idcalculo IN (SELECT idcalculo FROM ofertas.calculo WHERE idnegocio >= 32001);
+            DELETE FROM ofertas.calculo WHERE idnegocio >= 32001;
+            DELETE FROM ofertas.aplicacion WHERE idnegocio >= 32001;
+            DELETE FROM ofertas.negocio WHERE idnegocio >= 32001;
+            DELETE FROM ofertas.polimero WHERE idpolimero >= 32001;
+            DELETE FROM ofertas.escaladokg WHERE descripcion = 'T06';
+            DELETE FROM ofertas.tipoprecio WHERE descripcion = 'T06';
+            DELETE FROM shared.cliente WHERE idcliente LIKE 'T06%';
+            DELETE FROM shared.moneda WHERE divisa = 'CZK';
+            DELETE FROM m3.estructura WHERE idarticulo LIKE '6T06%';
+            DELETE FROM m3.coste WHERE idarticulo LIKE '6T06%';
+            DELETE FROM m3.preciocatalogo WHERE idarticulo LIKE '6T06%';";
+
+        [TestInitialize]
+        public void Preparar()
+        {
+            Ejecutar(Limpieza);
+        }
+
+        [TestCleanup]
+        public void Limpiar()
+        {
+            Ejecutar(Limpieza);
+        }
+
+        /// <summary>
+        /// Runs SQL on the database of the OfertasEntities connection string; values go in as @p0, @p1, ... (null as
+        /// NULL). Several statements in one call run in one transaction; the first value of the first row comes back.
+        /// </summary>
+        protected static object Ejecutar(string sql, params object[] valores)
+        {
+            var cadena = new EntityConnectionStringBuilder(ConfigurationManager.ConnectionStrings["OfertasEntities"].ConnectionString).ProviderConnectionString;
+            using (var conexion = new NpgsqlConnection(cadena))
+            using (var comando = new NpgsqlCommand(sql, conexion))
+            {
+                for (var i = 0; i < valores.Length; i++)
+                {
+                    comando.Parameters.AddWithValue("p" + i, valores[i] ?? DBNull.Value);
+                }
+                conexion.Open();
+                return comando.ExecuteScalar();
+            }
+        }
+
+        /// <summary>
+        /// An article made at a plant of one component (structure FAB, cost type 4), so that its material cost is
+        /// quantity x component cost plus the 5% shrinkage.
+        /// </summary>
+        protected static void InsertarArticulo(string articulo, string planta, decimal cantidad, decimal costeComponente)
+        {
+            Ejecutar(@"INSERT INTO m3.estructura VALUES (@p0, @p1, 'FAB', @p0 || 'C', @p2);
+                       INSERT INTO m3.coste VALUES (@p0 || 'C', @p1, '4', '2020-01-01', @p3);", articulo, planta, cantidad, costeComponente);
+        }
+
+        /// <summary>
+        /// A business with a calculation: the given criteria, and per cost band (from, to) the base values of every
+        /// standard kg tier for application 2, as (value type, value) for the minimum and for the recommended price.
+        /// </summary>
+        protected static void InsertarCalculo(short negocio, short[] criterios, params (decimal desde, decimal? hasta, short tipoMinimo, decimal minimo, short tipoRecomendado, decimal recomendado)[] bandas)
+        {
+            Ejecutar("INSERT INTO ofertas.negocio VALUES (@p0, 'T06', false); INSERT INTO ofertas.calculo (idnegocio) VALUES (@p0);", negocio);
+            Ejecutar(@"INSERT INTO ofertas.calculo_criterio SELECT idcalculo, unnest(@p1) FROM ofertas.calculo WHERE idnegocio = @p0", negocio, criterios);
+            foreach (var b in bandas)
+            {
+                Ejecutar(@"WITH e AS (INSERT INTO ofertas.calculo_escaladocoste (idcalculo, valordesde, valorhasta)
+                                      SELECT idcalculo, @p1::numeric, @p2::numeric FROM ofertas.calculo WHERE idnegocio = @p0 RETURNING idcalculo, idcalculo_escaladocoste)
+                           INSERT INTO ofertas.calculo_valores (idcalculo, idcalculo_escaladocoste, idaplicacion, idescaladokg, idtipoprecio, idtipovalor, valor)
+                           SELECT e.idcalculo, e.idcalculo_escaladocoste, 2, k, t.precio, t.tipo, t.valor
+                             FROM e, unnest(@p3) k, (VALUES (1::smallint, @p4, @p5), (2::smallint, @p6, @p7)) t(precio, tipo, valor)",
+                    negocio, b.desde, b.hasta, Escalados, b.tipoMinimo, b.minimo, b.tipoRecomendado, b.recomendado);
+            }
+        }
+
+        protected static int InsertarOferta(string cliente, short negocio, int? origen = null)
+        {
+            return (int)Ejecutar(@"INSERT INTO ofertas.oferta (descripcion, idnegocio, idcliente, mesesvalidez, idmoneda, numeroversion, fechacreacion, idofertaorigen)
+                                   VALUES ('T06', @p0, @p1, 6, 'EUR', 1, localtimestamp, @p2) RETURNING idoferta", negocio, cliente, origen);
+        }
+
+        /// <summary>A line of the offer with its price per kg tier, given as tier, price, tier, price...</summary>
+        protected static int InsertarLinea(int oferta, string articulo, params decimal[] precios)
+        {
+            var linea = (int)Ejecutar(@"INSERT INTO ofertas.ofertalinea (idoferta, idarticulo, descripcion) VALUES (@p0, @p1, 'Descripción ' || @p1)
+                                        RETURNING idofertalinea", oferta, articulo);
+            for (var i = 0; i < precios.Length; i += 2)
+            {
+                Ejecutar("INSERT INTO ofertas.ofertalineaprecio (idofertalinea, idescaladokg, valor) VALUES (@p0, @p1, @p2)", linea, (short)precios[i], precios[i + 1]);
+            }
+            return linea;
+        }
+    }
+}
