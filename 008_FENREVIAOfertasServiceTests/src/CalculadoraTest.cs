@@ -82,7 +82,7 @@ namespace FENREVIA.Ofertas.Service.Tests
         {
             HttpClientHandler handler = new HttpClientHandler { Credentials = new System.Net.NetworkCredential("webservice", "<PASSWORD>") };
             HttpClient client = new HttpClient(handler);
-            client.BaseAddress = new Uri("https://app.example");
+            client.BaseAddress = new Uri(System.Configuration.ConfigurationManager.AppSettings["UrlServicio"]);
             client.DefaultRequestHeaders.Accept.Clear();
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
             return client;
