@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
+using Npgsql;
 using System.Linq;
 using System.Transactions;
 using FENREVIA.DT.Informes;
@@ -118,7 +118,7 @@ namespace FENREVIA.DT.Negocio.Datos
         }
 
         /// <summary>
-        /// Reads the procedure through a raw SqlCommand instead of an EF function import, so column
+        /// Reads the procedure through a raw NpgsqlCommand instead of an EF function import, so column
         /// names "CodigoArticulo" and "Bloqueado" are bound by string and a rename breaks at run
         /// time.
         /// </summary>
@@ -127,16 +127,16 @@ namespace FENREVIA.DT.Negocio.Datos
             var lista=new List<Documento>();
             using (var context = new DocumentacionTecnicaEntities())
             {
-                using (var connection = context.Database.Connection as SqlConnection)
+                using (var connection = context.Database.Connection as NpgsqlConnection)
                 {
                     connection.Open();
                     using (var cmd = connection.CreateCommand())
                     {
-                        cmd.CommandText = "dbo.SP_EspecificacionesSeleccion";
+                        cmd.CommandText = "SP_EspecificacionesSeleccion";
                         cmd.CommandType = System.Data.CommandType.StoredProcedure;
                         cmd.Parameters.AddWithValue("@idArticulo", codigoArticulo);
                         cmd.Parameters.AddWithValue("@cliente", cliente);
-                        using (SqlDataReader rdr = cmd.ExecuteReader())
+                        using (NpgsqlDataReader rdr = cmd.ExecuteReader())
                         {
                             while (rdr.Read())
                             {
@@ -401,15 +401,15 @@ namespace FENREVIA.DT.Negocio.Datos
                 // three-digit zero-padded string (plant 7 becomes "007"), while the main report
                 // uses codigoArticulo and the numeric plant.
                 var peligrosos = context.SP_HojaSeguridadReport_Peligrosos(codigoArticuloInterno, stringIdPlanta).ToList();
-                // normas and escenarios are not materialised, so they are read while enumerated in
-                // the loops below, which must stay inside the context's using block.
-                var normas = context.SP_HojaSeguridadReport_Normas(codigoArticuloInterno, stringIdPlanta, idioma);
+                // normas and escenarios are materialised too: the connection reads one result at a
+                // time, so a reader left open would stop the next call.
+                var normas = context.SP_HojaSeguridadReport_Normas(codigoArticuloInterno, stringIdPlanta, idioma).ToList();
                 // Annex 14 and Annex 17 lists come from the same procedure, told apart only by
                 // this numeric argument; their counts set ContieneAnexo14 and ContieneAnexo17
                 // below.
                 var anexos14 = context.SP_HojaSeguridadReport_Anexos(codigoArticuloInterno, stringIdPlanta, (short)14).ToList();
                 var anexos17 = context.SP_HojaSeguridadReport_Anexos(codigoArticuloInterno, stringIdPlanta, (short)17).ToList();
-                var escenarios = context.SP_HojaSeguridadReport_Escenarios(codigoArticuloInterno, stringIdPlanta, idioma);
+                var escenarios = context.SP_HojaSeguridadReport_Escenarios(codigoArticuloInterno, stringIdPlanta, idioma).ToList();
 
                 // Only the first row feeds the safety sheet, so DatosSeguridad always holds
                 // exactly one row here; the procedure's ordering decides which one.
@@ -691,7 +691,7 @@ namespace FENREVIA.DT.Negocio.Datos
         }
 
         /// <summary>
-        /// Runs in its own context and connection, separate from the caller's. SqlDataAdapter.Fill
+        /// Runs in its own context and connection, separate from the caller's. NpgsqlDataAdapter.Fill
         /// opens and closes the connection itself when it is closed; it is opened explicitly here.
         /// </summary>
         private void CargarEspecificacionesReport(dsEspecificaciones ds, string codigoArticulo, short idPlanta)
@@ -699,17 +699,17 @@ namespace FENREVIA.DT.Negocio.Datos
             using (var context = new DocumentacionTecnicaEntities())
             {
                 // The EF connection is taken out and disposed by this using block. The cast yields
-                // null for a non-SQL Server provider, and then Open throws NullReferenceException.
-                using (var connection = context.Database.Connection as SqlConnection)
+                // null for a provider other than Npgsql, and then Open throws NullReferenceException.
+                using (var connection = context.Database.Connection as NpgsqlConnection)
                 {
                     connection.Open();
                     using (var cmd = connection.CreateCommand())
                     {
-                        cmd.CommandText = "dbo.SP_EspecificacionesReport";
+                        cmd.CommandText = "SP_EspecificacionesReport";
                         cmd.CommandType = System.Data.CommandType.StoredProcedure;
                         cmd.Parameters.AddWithValue("@idArticulo", codigoArticulo);
                         cmd.Parameters.AddWithValue("@idPlanta", idPlanta.ToString("000"));
-                        using (SqlDataAdapter rdr = new SqlDataAdapter(cmd))
+                        using (NpgsqlDataAdapter rdr = new NpgsqlDataAdapter(cmd))
                         {
                             rdr.Fill(ds.Especificaciones);
                         }
