@@ -349,7 +349,6 @@ namespace FENREVIA.Ofertas.Negocio.API
                 // saved and then copied back to the caller's offer, because the report used a
                 // separately loaded entity and the caller's copy would otherwise keep stale dates.
                 ofertaInforme.ActualizarFechas(DateTime.Now);
-                uow.Ofertas.Modificar(ofertaInforme);
                 uow.SaveChanges();
                 oferta.FechaImpresion = ofertaInforme.FechaImpresion;
                 oferta.FechaEntrega = ofertaInforme.FechaEntrega;
