@@ -1,21 +1,13 @@
 namespace FENREVIA.Ofertas.Negocio.Modelo
 {
-    using System.Collections.Generic;
-    
     /// <summary>
-    /// Line of business; offers and calculations belong to one.
+    /// Line of business; offers and calculations belong to one. It has no collection of its offers: an offer added
+    /// with a business already used for another would add that other offer again.
     /// </summary>
     public class Negocio
     {
-        public Negocio()
-        {
-            this.Ofertas = new HashSet<Oferta>();
-        }
-    
         public short IdNegocio { get; set; }
         public string Descripcion { get; set; }
         public bool ProponerDatosOferta { get; set; }
-    
-        public virtual ICollection<Oferta> Ofertas { get; set; }
     }
 }
