@@ -9,8 +9,8 @@ namespace FENREVIA.Ofertas.Negocio.Tests
 {
     /// <summary>
     /// Tests that put their own rows into the offers database (sql/ofertas.sql, loaded by .ci/run). Their rows use
-    /// businesses and polymers from 32001 and codes holding "T06" (customers T06..., articles 6T06...), and are removed
-    /// before and after each test.
+    /// businesses and polymers from 32001 (32401 for issue 10's tests) and codes holding "T06" or "T16" (customers
+    /// T06..., articles 6T06...), and are removed before and after each test.
     /// </summary>
     public abstract class PruebaBaseDatos
     {
@@ -19,16 +19,28 @@ namespace FENREVIA.Ofertas.Negocio.Tests
         private const string Limpieza = @"
             DELETE FROM ofertas.oferta WHERE idnegocio >= 32001;
             DELETE FROM ofertas.calculo_valores WHERE idcalculo IN (SELECT idcalculo FROM ofertas.calculo WHERE idnegocio >= 32001);
+            DELETE FROM ofertas.calculo_escaladokg WHERE idcalculo IN (SELECT idcalculo FROM ofertas.calculo WHERE idnegocio >= 32001);
+            DELETE FROM ofertas.calculo_area WHERE idcalculo IN (SELECT idcalculo FROM ofertas.calculo WHERE idnegocio >= 32001);
+            DELETE FROM ofertas.calculo_polimero WHERE idcalculo IN (SELECT idcalculo FROM ofertas.calculo WHERE idnegocio >= 32001);
             DELETE FROM ofertas.calculo WHERE idnegocio >= 32001;
             DELETE FROM ofertas.aplicacion WHERE idnegocio >= 32001;
             DELETE FROM ofertas.negocio WHERE idnegocio >= 32001;
             DELETE FROM ofertas.polimero WHERE idpolimero >= 32001;
-            DELETE FROM ofertas.escaladokg WHERE descripcion = 'T06';
-            DELETE FROM ofertas.tipoprecio WHERE descripcion = 'T06';
-            DELETE FROM shared.cliente WHERE idcliente LIKE 'T06%';
+            DELETE FROM ofertas.escaladokg WHERE descripcion IN ('T06', 'T16');
+            DELETE FROM ofertas.tipoprecio WHERE descripcion IN ('T06', 'T16');
+            DELETE FROM ofertas.tipovalor WHERE descripcion = 'T16';
+            DELETE FROM ofertas.criterio WHERE descripcion = 'T16';
+            DELETE FROM ofertas.proceso WHERE idproceso LIKE 'T16%';
+            DELETE FROM ofertas.area WHERE idarea LIKE 'T16%';
+            DELETE FROM ofertas.representante WHERE id LIKE 'T16%';
+            DELETE FROM ofertas.clientefinaltarifa WHERE codigo LIKE 'T16%';
+            DELETE FROM ofertas.incrementoprecio WHERE cliente LIKE 'T16%';
+            DELETE FROM m3.tarifa WHERE cliente LIKE 'T16%';
+            DELETE FROM m3.articulo WHERE idarticulo LIKE '6T16%';
+            DELETE FROM shared.cliente WHERE idcliente LIKE 'T06%' OR idcliente LIKE 'T16%';
             DELETE FROM shared.moneda WHERE divisa = 'CZK';
-            DELETE FROM m3.estructura WHERE idarticulo LIKE '6T06%';
-            DELETE FROM m3.coste WHERE idarticulo LIKE '6T06%';
+            DELETE FROM m3.estructura WHERE idarticulo LIKE '6T06%' OR idarticulo LIKE '6T16%';
+            DELETE FROM m3.coste WHERE idarticulo LIKE '6T06%' OR idarticulo LIKE '6T16%';
             DELETE FROM m3.preciocatalogo WHERE idarticulo LIKE '6T06%';";
 
         [TestInitialize]
@@ -89,6 +101,27 @@ namespace FENREVIA.Ofertas.Negocio.Tests
                              FROM e, unnest(@p3) k, (VALUES (1::smallint, @p4, @p5), (2::smallint, @p6, @p7)) t(precio, tipo, valor)",
                     negocio, b.desde, b.hasta, Escalados, b.tipoMinimo, b.minimo, b.tipoRecomendado, b.recomendado);
             }
+        }
+
+        /// <summary>An article of the ERP made at the plant (its master row, then as InsertarArticulo).</summary>
+        protected static void InsertarArticuloM3(string articulo, string planta, decimal cantidad, decimal costeComponente)
+        {
+            Ejecutar("INSERT INTO m3.articulo (idarticulo, descripcion, planta) VALUES (@p0, 'Artículo ' || @p0, @p1)", articulo, planta);
+            InsertarArticulo(articulo, planta, cantidad, costeComponente);
+        }
+
+        /// <summary>
+        /// A tariff of the ERP valid from today + desde to today + hasta (days), with its prices given as tier, price...
+        /// </summary>
+        protected static int InsertarTarifa(string tipo, string cliente, string articulo, string moneda, int desde, int hasta, params decimal[] precios)
+        {
+            var id = (int)Ejecutar(@"INSERT INTO m3.tarifa (tipotarifa, cliente, idarticulo, moneda, fechainicio, fechafin)
+                                     VALUES (@p0, @p1, @p2, @p3, current_date + @p4, current_date + @p5) RETURNING idtarifa", tipo, cliente, articulo, moneda, desde, hasta);
+            for (var i = 0; i < precios.Length; i += 2)
+            {
+                Ejecutar("INSERT INTO m3.tarifaprecio VALUES (@p0, @p1, @p2)", id, (short)precios[i], precios[i + 1]);
+            }
+            return id;
         }
 
         protected static int InsertarOferta(string cliente, short negocio, int? origen = null)
