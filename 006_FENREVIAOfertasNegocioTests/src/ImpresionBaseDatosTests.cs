@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using FENREVIA.Ofertas.Negocio.API;
+using FENREVIA.Ofertas.Negocio.Modelo;
 using FENREVIA.Shared.Negocio.Modelo;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
@@ -20,7 +21,37 @@ namespace FENREVIA.Ofertas.Negocio.Tests
     [TestClass]
     public class ImpresionBaseDatosTests : PruebaBaseDatos
     {
-        private const string Limpieza = @"DELETE FROM m3.tarifa WHERE cliente = 'T07C1';
+        /// <summary>
+        /// Runs the print job while answering the services until the mail service is asked to send: a technical
+        /// sheet is answered with bytes naming its path. Returns the calls received.
+        /// </summary>
+        private static List<string> AtenderServicios(Action imprimir)
+        {
+            var llamadas = new List<string>();
+            using (var servicios = new HttpListener())
+            {
+                servicios.Prefixes.Add("http://127.0.0.1:58407/");
+                servicios.Start();
+                var atender = Task.Run(() =>
+                {
+                    while (!llamadas.Any(l => l.StartsWith("POST")))
+                    {
+                        var c = servicios.GetContext();
+                        var datos = Encoding.ASCII.GetBytes("%PDF-1.4 ficha " + c.Request.Url.AbsolutePath);
+                        llamadas.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath);
+                        if (c.Request.HttpMethod == "GET") c.Response.OutputStream.Write(datos, 0, datos.Length);
+                        c.Response.Close();
+                    }
+                });
+                imprimir();
+                Assert.IsTrue(atender.Wait(60000), "the mail service was not called");
+            }
+            return llamadas;
+        }
+
+        private const string Limpieza = @"DELETE FROM m3.tarifa WHERE cliente IN ('T07C1', 'T07C2');
+            DELETE FROM ofertas.incrementoprecio WHERE cliente = 'T07C2';
+            DELETE FROM shared.cliente WHERE idcliente = 'T07C2';
             DELETE FROM ofertas.representante WHERE id = 'T07R';
             DELETE FROM shared.mensajeemail WHERE ""to"" LIKE '%t07@prueba.local%';";
 
@@ -49,29 +80,8 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             var api = new OfertaAPI();
             var oferta = api.ObtenerOferta(idOferta);
 
-            using (var servicios = new HttpListener())
-            {
-                var mensajes = new List<string>();
-                servicios.Prefixes.Add("http://127.0.0.1:58407/");
-                servicios.Start();
-                var atender = Task.Run(() =>
-                {
-                    // The mail service is asked to send one message; the documentation service answers the sheet.
-                    while (mensajes.Count == 0)
-                    {
-                        var c = servicios.GetContext();
-                        var datos = Encoding.ASCII.GetBytes("%PDF-1.4 ficha " + c.Request.Url.AbsolutePath);
-                        if (c.Request.HttpMethod == "POST") mensajes.Add(c.Request.Url.AbsolutePath);
-                        else c.Response.OutputStream.Write(datos, 0, datos.Length);
-                        c.Response.Close();
-                    }
-                });
-
-                api.ImprimirOferta(oferta, cliente, new Cliente(), null, fichero, true);
-
-                Assert.IsTrue(atender.Wait(60000), "the mail service was not called");
-                StringAssert.StartsWith(mensajes.Single(), "/EnvioEmail/");
-            }
+            var llamadas = AtenderServicios(() => api.ImprimirOferta(oferta, cliente, new Cliente(), null, fichero, true));
+            StringAssert.StartsWith(llamadas.Last(), "POST /EnvioEmail/");
 
             var pdf = File.ReadAllText(fichero, Encoding.GetEncoding("ISO-8859-1"));
             StringAssert.Contains(pdf, "IdOferta=" + idOferta);
@@ -94,6 +104,56 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             // The ERP save runs in the background too.
             for (int i = 0; i < 30 && !(bool)Ejecutar("SELECT integradam3 FROM ofertas.oferta WHERE idoferta = @p0", idOferta); i++) Thread.Sleep(500);
             Assert.AreEqual(2L, Ejecutar("SELECT count(*) FROM m3.tarifa t JOIN m3.tarifaprecio p ON p.idtarifa = t.idtarifa WHERE t.idoferta = @p0 AND t.tipotarifa = 'OF'", idOferta));
+        }
+    
+
+        [TestMethod]
+        public void ImprimirTarifasEIncrementarPrecios()
+        {
+            Ejecutar(@"INSERT INTO shared.cliente (idcliente, nombre, idrepresentante) VALUES ('T07C2', 'Cliente T07 Dos', 'T07R');
+                       INSERT INTO ofertas.representante (id, idrepresentante, nombre, email) VALUES ('T07R', 'T07R', 'Rep T07', 'rep.t07@prueba.local');
+                       WITH t AS (INSERT INTO m3.tarifa (tipotarifa, cliente, idarticulo, moneda, fechainicio, fechafin)
+                                  VALUES ('01', 'T07C2', '6T07A2', 'EUR', current_date - 10, current_date + 100) RETURNING idtarifa)
+                       INSERT INTO m3.tarifaprecio SELECT idtarifa, e, v FROM t, (VALUES (25, 4.25), (50, 3.75)) p(e, v);");
+            var api = new TarifaAPI();
+            var filtro = new FiltroConsultaTarifas { Cliente = "T07C2", AsistentesPermitidas = new List<string>() };
+            var tarifas = api.ConsultarTarifas(filtro);
+            var fichero = Path.Combine(Path.GetTempPath(), "tarifas-t07.pdf");
+
+            api.ImprimirConsultaTarifa(tarifas, tarifas.Columns["5"].Ordinal, filtro, fichero, true, false, "es");
+
+            var pdf = File.ReadAllText(fichero, Encoding.GetEncoding("ISO-8859-1"));
+            StringAssert.Contains(pdf, "ClienteDescripcion=Cliente T07 Dos;");
+            StringAssert.Contains(pdf, "Articulo=6T07A2");
+            StringAssert.Contains(pdf, "Precio1=4.25");
+            StringAssert.Contains(pdf, "Precio2=3.75");
+
+            // The increase: the tariff's row with its prices raised, each price followed by its VA column.
+            var incremento = new System.Data.DataTable();
+            foreach (var c in new[] { "Moneda", "GrupoCliente", "GrupoClienteDescripcion", "Cliente", "ClienteDescripcion", "ClienteFinal", "ClienteFinalDescripcion", "IdArticulo", "ArticuloDescripcion" })
+                incremento.Columns.Add(c);
+            incremento.Columns.Add("FechaInicio", typeof(DateTime));
+            incremento.Columns.Add("FechaFin", typeof(DateTime));
+            incremento.Columns.Add("Coste", typeof(decimal));
+            foreach (var c in new[] { "25", "VA25", "50", "VA50" })
+                incremento.Columns.Add(c, typeof(decimal));
+            incremento.Rows.Add("EUR", "", "", "T07C2", "Cliente T07 Dos", "", "", "6T07A2", "Articulo T07", DateTime.Today.AddDays(-10), DateTime.Today.AddDays(100), 2m, 4.5m, 2.5m, 4m, 2m);
+            var cliente = new Cliente { IdCliente = "T07C2", Nombre = "Cliente T07 Dos", IdRepresentante = "T07R" };
+            fichero = Path.Combine(Path.GetTempPath(), "incremento-t07.pdf");
+
+            AtenderServicios(() => api.IncrementarPrecios(incremento, cliente, DateTime.Today.AddDays(1), DateTime.Today.AddYears(1), incremento.Columns["25"].Ordinal, fichero, "es"));
+
+            pdf = File.ReadAllText(fichero, Encoding.GetEncoding("ISO-8859-1"));
+            StringAssert.Contains(pdf, "Report: crDocIncrementoPrecios");
+            StringAssert.Contains(pdf, "Precio1=4.5");
+            Assert.AreEqual(4.5m, Ejecutar(@"SELECT p.valor FROM m3.tarifa t JOIN m3.tarifaprecio p ON p.idtarifa = t.idtarifa
+                                             WHERE t.cliente = 'T07C2' AND t.idincrementoprecios IS NOT NULL AND p.escaladokg = 25"));
+            using (var db = new FENREVIASharedEntities())
+            {
+                var mensaje = db.MensajeEMails.Include(m => m.Adjuntos).Single(m => m.To.Contains("t07@prueba.local"));
+                Assert.AreEqual("rep.t07@prueba.local;asistente.t07@prueba.local", mensaje.To);
+                Assert.AreEqual("incremento-t07.pdf", mensaje.Adjuntos.Single().Nombre);
+            }
         }
     }
 }
