@@ -1,7 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data.Entity.Core.EntityClient;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using Npgsql;
 
@@ -140,6 +144,34 @@ namespace FENREVIA.Ofertas.Negocio.Tests
                 Ejecutar("INSERT INTO ofertas.ofertalineaprecio (idofertalinea, idescaladokg, valor) VALUES (@p0, @p1, @p2)", linea, (short)precios[i], precios[i + 1]);
             }
             return linea;
+        }
+
+        /// <summary>
+        /// Runs the print job while answering the services until the mail service is asked to send: a technical
+        /// sheet is answered with bytes naming its path. Returns the calls received.
+        /// </summary>
+        protected static List<string> AtenderServicios(Action imprimir)
+        {
+            var llamadas = new List<string>();
+            using (var servicios = new HttpListener())
+            {
+                servicios.Prefixes.Add("http://127.0.0.1:58407/");
+                servicios.Start();
+                var atender = Task.Run(() =>
+                {
+                    while (!llamadas.Any(l => l.StartsWith("POST")))
+                    {
+                        var c = servicios.GetContext();
+                        var datos = Encoding.ASCII.GetBytes("%PDF-1.4 ficha " + c.Request.Url.AbsolutePath);
+                        llamadas.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath);
+                        if (c.Request.HttpMethod == "GET") c.Response.OutputStream.Write(datos, 0, datos.Length);
+                        c.Response.Close();
+                    }
+                });
+                imprimir();
+                Assert.IsTrue(atender.Wait(60000), "the mail service was not called");
+            }
+            return llamadas;
         }
     }
 }

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using FENREVIA.Ofertas.Negocio.API;
 using FENREVIA.Ofertas.Negocio.Modelo;
 using FENREVIA.Shared.Negocio.Modelo;
@@ -21,33 +19,6 @@ namespace FENREVIA.Ofertas.Negocio.Tests
     [TestClass]
     public class ImpresionBaseDatosTests : PruebaBaseDatos
     {
-        /// <summary>
-        /// Runs the print job while answering the services until the mail service is asked to send: a technical
-        /// sheet is answered with bytes naming its path. Returns the calls received.
-        /// </summary>
-        private static List<string> AtenderServicios(Action imprimir)
-        {
-            var llamadas = new List<string>();
-            using (var servicios = new HttpListener())
-            {
-                servicios.Prefixes.Add("http://127.0.0.1:58407/");
-                servicios.Start();
-                var atender = Task.Run(() =>
-                {
-                    while (!llamadas.Any(l => l.StartsWith("POST")))
-                    {
-                        var c = servicios.GetContext();
-                        var datos = Encoding.ASCII.GetBytes("%PDF-1.4 ficha " + c.Request.Url.AbsolutePath);
-                        llamadas.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath);
-                        if (c.Request.HttpMethod == "GET") c.Response.OutputStream.Write(datos, 0, datos.Length);
-                        c.Response.Close();
-                    }
-                });
-                imprimir();
-                Assert.IsTrue(atender.Wait(60000), "the mail service was not called");
-            }
-            return llamadas;
-        }
 
         private const string Limpieza = @"DELETE FROM m3.tarifa WHERE cliente IN ('T07C1', 'T07C2');
             DELETE FROM ofertas.incrementoprecio WHERE cliente = 'T07C2';

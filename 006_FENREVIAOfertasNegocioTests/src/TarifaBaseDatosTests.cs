@@ -5,7 +5,6 @@ using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using FENREVIA.Ofertas.Negocio.API;
 using FENREVIA.Ofertas.Negocio.Modelo;
 using FENREVIA.Shared.Negocio.API;
@@ -149,23 +148,9 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             var cliente = new ClienteSharedAPI().ObtenerCliente("T16C1", false, true);
             var pdf = Path.Combine(Path.GetTempPath(), "T16_incremento_" + Guid.NewGuid() + ".pdf");
 
-            // Mailing the increase belongs to the printing tests: it is switched off while this one runs.
-            var ajustes = ConfigurationManager.AppSettings;
-            var soloLectura = typeof(NameObjectCollectionBase).GetProperty("IsReadOnly", BindingFlags.Instance | BindingFlags.NonPublic);
-            var enviarMails = ajustes["EnviarMails"];
-            soloLectura.SetValue(ajustes, false);
-            try
-            {
-                ajustes["EnviarMails"] = "false";
-                api.IncrementarPrecios(tarifas, cliente, inicio, fin, primerEscalado, pdf, "es");
-                Assert.IsTrue(File.Exists(pdf));
-            }
-            finally
-            {
-                ajustes["EnviarMails"] = enviarMails;
-                soloLectura.SetValue(ajustes, true);
-                File.Delete(pdf);
-            }
+            AtenderServicios(() => api.IncrementarPrecios(tarifas, cliente, inicio, fin, primerEscalado, pdf, "es"));
+            Assert.IsTrue(File.Exists(pdf));
+            File.Delete(pdf);
 
             Assert.IsTrue(api.ExistenTarifasIncrementoPrecios("T16C1", inicio, fin));
             Assert.IsFalse(api.ExistenTarifasIncrementoPrecios("T16C1", fin, fin.AddDays(10)));
