@@ -521,9 +521,9 @@ BEGIN
        AND o.fechacreacion::date BETWEEN $2::date AND $3::date
        AND (coalesce($4, '') = '' OR strpos(lower(o.descripcion), lower($4)) > 0)
        AND (coalesce($5, '') = '' OR o.idrepresentante = $5)
-       AND (coalesce($6, '') = '' OR o.idcliente = $6)
+       AND (coalesce($6, '') = '' OR lower(o.idcliente) = lower($6))
        AND (coalesce($7, '') = '' OR c.idasistente = $7)
-       AND (coalesce($8, '') = '' OR EXISTS (SELECT 1 FROM ofertas.ofertalinea l WHERE l.idoferta = o.idoferta AND l.idarticulo = $8))
+       AND (coalesce($8, '') = '' OR EXISTS (SELECT 1 FROM ofertas.ofertalinea l WHERE l.idoferta = o.idoferta AND lower(l.idarticulo) = lower($8)))
        AND (o.fechaimpresion IS NOT NULL) = coalesce($9, false)
        AND (o.idofertaorigen IS NOT NULL) = coalesce($10, false)
      ORDER BY o.fechacreacion DESC, o.idoferta DESC;

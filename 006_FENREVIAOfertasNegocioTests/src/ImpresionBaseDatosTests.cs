@@ -24,6 +24,7 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             DELETE FROM ofertas.incrementoprecio WHERE cliente = 'T07C2';
             DELETE FROM shared.cliente WHERE idcliente = 'T07C2';
             DELETE FROM ofertas.representante WHERE id = 'T07R';
+            DELETE FROM ofertas.condicionentrega WHERE idcondicionentrega = 'T07E';
             DELETE FROM shared.mensajeemail WHERE ""to"" LIKE '%t07@prueba.local%';";
 
         [TestInitialize]
@@ -42,9 +43,10 @@ namespace FENREVIA.Ofertas.Negocio.Tests
         public void ImprimirOfertaConFichasTecnicas()
         {
             Ejecutar(@"INSERT INTO ofertas.negocio VALUES (32701, 'T07', false);
-                       INSERT INTO ofertas.representante (id, idrepresentante, nombre, email) VALUES ('T07R', 'T07R', 'Rep T07', 'rep.t07@prueba.local');");
+                       INSERT INTO ofertas.representante (id, idrepresentante, nombre, email) VALUES ('T07R', 'T07R', 'Rep T07', 'rep.t07@prueba.local');
+                       INSERT INTO ofertas.condicionentrega VALUES ('T07E', 'EN', 'T07 delivery'), ('T07E', 'ES', 'T07 entrega');");
             var idOferta = InsertarOferta("T07C1", 32701);
-            Ejecutar("UPDATE ofertas.oferta SET idioma = 'es', descripcion = 'Oferta T07', idrepresentante = 'T07R' WHERE idoferta = @p0", idOferta);
+            Ejecutar("UPDATE ofertas.oferta SET idioma = 'es', descripcion = 'Oferta T07', idrepresentante = 'T07R', idcondicionentrega = 'T07E' WHERE idoferta = @p0", idOferta);
             InsertarLinea(idOferta, "6T07A1", 25, 10.5m, 50, 9.5m);
             var cliente = new Cliente { IdCliente = "T07C1", Nombre = "Cliente T07", IdRepresentante = "T07R", Representante = "Rep T07", MailAsistente = "asistente.real@prueba.local" };
             var fichero = Path.Combine(Path.GetTempPath(), "oferta-t07.pdf");
@@ -58,6 +60,7 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             StringAssert.Contains(pdf, "IdOferta=" + idOferta);
             StringAssert.Contains(pdf, "ClienteNombre=Cliente T07");
             StringAssert.Contains(pdf, "Representante=Rep T07");
+            StringAssert.Contains(pdf, "CondicionEntrega=T07 entrega");
             Assert.IsNotNull(oferta.FechaImpresion);
             Assert.AreEqual(new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1), oferta.FechaEntrega);
             Assert.AreEqual(oferta.FechaEntrega.Value.AddMonths(7).AddDays(-1), oferta.FechaFinVigencia);

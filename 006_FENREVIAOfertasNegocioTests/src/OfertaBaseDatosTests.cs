@@ -44,6 +44,8 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             Assert.AreEqual("Cliente dos", delArticulo[1].Cliente);
 
             CollectionAssert.AreEqual(new[] { uno }, api.SeleccionarOfertasWeb("T06C1", "6T06A2").Select(o => o.IdOferta).ToArray());
+            // Codes typed in lower case find the same offers.
+            CollectionAssert.AreEqual(new[] { uno }, api.SeleccionarOfertasWeb("t06c1", "6t06a2").Select(o => o.IdOferta).ToArray());
         }
 
         [TestMethod]

@@ -159,6 +159,11 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             Assert.AreEqual("Color azul|1000|2500|33", string.Join("|", leida.DescripcionAdicional, leida.CantidadEstimada.Value.ToString("0"), leida.ImporteEstimado.Value.ToString("0"), leida.VAEstimado.Value.ToString("0")));
             Assert.AreEqual(Environment.UserName, leida.UsuarioCreacion);
 
+            // A tier price changed on the line as read, with its offer and business, is saved.
+            leida.OfertaLineaPrecios.Single(p => p.IdEscaladoKg == 25).Valor = 3.2m;
+            api.GuardarLineaOferta(leida);
+            Assert.AreEqual("25:3.2 100:2.5", Precios(api.ObtenerLineaOferta(linea)));
+
             api.ModificarPrecioUnicoLineaOferta(linea, 4.5m, 4500m, 40m);
             leida = api.ObtenerLineaOferta(linea);
             Assert.IsTrue(leida.EsPrecioUnico);

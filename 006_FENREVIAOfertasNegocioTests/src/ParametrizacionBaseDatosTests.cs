@@ -159,7 +159,7 @@ namespace FENREVIA.Ofertas.Negocio.Tests
                        INSERT INTO ofertas.polimero VALUES (32401, 'T16 PP');");
             var calculo = NuevoCalculo().IdCalculo;
             var tubo = NuevaAplicacion("Tubo");
-            NuevaAplicacion("Film");
+            var film = NuevaAplicacion("Film");
             api.InsertarEscaladoCoste(new Calculo_EscaladoCoste { IdCalculo = calculo, ValorDesde = 0m });
             var tramo = api.ObtenerEscaladosCoste(calculo)[0].IdCalculo_EscaladoCoste;
 
@@ -188,6 +188,8 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             var ajuste = api.ObtenerValoresCriterioAjusteKg(calculo, Negocio, 1);
             Assert.AreEqual(10m, Celda(ajuste, "IdAplicacion", tubo, 100)["Valor"]);
             CollectionAssert.AreEqual(new[] { "Film", "Tubo" }, ajuste.Columnas.Values.ToArray());
+            // The same pair in a cell of another application comes once.
+            api.ActualizarValorCriterioBase(calculo, tramo, film, 50, 2, 2, 1m);
             Func<string[]> pares = () => api.ObtenerValoresCriterioBaseAjusteKg(calculo).Select(p => p.IdTipoPrecio + "/" + p.IdEscaladoKg).ToArray();
             CollectionAssert.AreEqual(new[] { "2/50" }, pares());
             api.InsertarCriterio(calculo, 4);

@@ -338,11 +338,10 @@ namespace FENREVIA.Ofertas.Negocio.API
                     throw new ArgumentException("Oferta no existe.");
 
                 idioma = ofertaInforme.Idioma;
-                // Prefers the payment term in the offer's language and falls back to any language.
-                // Note that payment terms compare against the ERP-format language string, while
-                // delivery conditions compare against the language value directly.
+                // Prefers the payment term and delivery condition in the offer's language, compared as
+                // the ERP-format language string, and falls back to any language.
                 var formaPago = uow.FormasPago.Seleccionar(f => f.IdFormaPago == oferta.IdFormaPago).OrderByDescending(o => o.Idioma == idioma.ToM3LanguageString()).FirstOrDefault();
-                var condicionEntrega = uow.CondicionesEntrega.Seleccionar(c => c.IdCondicionEntrega == oferta.IdCondicionEntrega).OrderByDescending(o => o.Idioma == idioma).FirstOrDefault();
+                var condicionEntrega = uow.CondicionesEntrega.Seleccionar(c => c.IdCondicionEntrega == oferta.IdCondicionEntrega).OrderByDescending(o => o.Idioma == idioma.ToM3LanguageString()).FirstOrDefault();
                 var informeMngr = new InformeManager();
                 informeMngr.ImprimirOferta(ofertaInforme, articulosImprimir, cliente, clienteGrupo, formaPago, condicionEntrega, filename);
                 // ActualizarFechas sets the print, delivery and end-of-validity dates. They are
@@ -444,7 +443,7 @@ namespace FENREVIA.Ofertas.Negocio.API
 
                 idioma = ofertaInforme.Idioma;
                 var formaPago = uow.FormasPago.Seleccionar(f => f.IdFormaPago == oferta.IdFormaPago).OrderByDescending(o => o.Idioma == idioma.ToM3LanguageString()).FirstOrDefault();
-                var condicionEntrega = uow.CondicionesEntrega.Seleccionar(c => c.IdCondicionEntrega == oferta.IdCondicionEntrega).OrderByDescending(o => o.Idioma == idioma).FirstOrDefault();
+                var condicionEntrega = uow.CondicionesEntrega.Seleccionar(c => c.IdCondicionEntrega == oferta.IdCondicionEntrega).OrderByDescending(o => o.Idioma == idioma.ToM3LanguageString()).FirstOrDefault();
                 var informeMngr = new InformeManager();
                 informeMngr.ImprimirOferta(ofertaInforme, articulosImprimir, cliente, clienteGrupo, formaPago, condicionEntrega, filename);
             }

@@ -219,6 +219,9 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 
         internal void ModificarLinea(OfertaLinea linea)
         {
+            // The line's offer is taken off the graph, as Modificar(Oferta) does with the lines, so
+            // adding the prices does not also add the offer and its business.
+            linea.Oferta = null;
             // The stored tiered prices are deleted and then replaced by the ones on the line, so a
             // tier that is no longer in the collection is removed instead of being kept.
             this.ContextoOferta.OfertaLineaPrecios.RemoveRange(this.ContextoOferta.OfertaLineaPrecios.Where(p => p.IdOfertaLinea == linea.IdOfertaLinea).ToList());
