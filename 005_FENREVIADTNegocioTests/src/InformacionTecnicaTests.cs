@@ -75,6 +75,9 @@ namespace FENREVIA.DT.Negocio.Tests
             plastico = new PlasticoAPI().ObtenerPlasticoDT("7T0501");
             Assert.AreEqual(300, plastico.Temperatura);
             Assert.AreEqual(creado, plastico.FechaCreacion);
+            // Saved again from a record that carries no creation date: the stored one stays.
+            new PlasticoAPI().GuardarPlasticoDT(new PlasticoDT { IdArticulo = "7T0501", IdAditivo = 31001, Color = "Rojo", Temperatura = 300 });
+            Assert.AreEqual(creado, new PlasticoAPI().ObtenerPlasticoDT("7T0501").FechaCreacion);
 
             Assert.IsTrue(api.SeleccionarAditivos().Any(a => a.Descripcion == "UV"));
             Assert.IsTrue(api.SeleccionarTipos().Any(t => t.Descripcion == "Masterbatch T05"));

@@ -35,8 +35,9 @@ namespace FENREVIA.DT.Negocio.Datos
 			PlasticoDT inspeccion = this.dbContext.PlasticoDTs.Find(entity.IdArticulo);
 			if (inspeccion != null)
 			{
-				// Copies every scalar from the incoming entity, including FechaCreacion, so a
-				// caller sending it unset overwrites the stored creation date.
+				// Copies every scalar from the incoming entity; the stored creation date is kept,
+				// since a caller may send it unset.
+				entity.FechaCreacion = inspeccion.FechaCreacion;
 				this.dbContext.Entry(inspeccion).CurrentValues.SetValues(entity);
 			}
 			else
