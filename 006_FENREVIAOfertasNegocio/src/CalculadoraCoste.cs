@@ -1,6 +1,7 @@
 namespace FENREVIA.Ofertas.Negocio
 {
    using System;
+   using System.Collections.Concurrent;
    using System.Collections.Generic;
 
    using FENREVIA.Shared.Negocio.API;
@@ -11,9 +12,9 @@ namespace FENREVIA.Ofertas.Negocio
 
       /// <summary>
       /// Static, so shared by every instance for the life of the process; entries are never removed
-      /// and Dictionary is not synchronised for concurrent writers.
+      /// and concurrent requests may write the same key.
       /// </summary>
-      private static Dictionary<string, decimal> cacheCoste = new Dictionary<string, decimal>();
+      private static ConcurrentDictionary<string, decimal> cacheCoste = new ConcurrentDictionary<string, decimal>();
 
       #endregion
 
@@ -68,7 +69,7 @@ namespace FENREVIA.Ofertas.Negocio
             // Only positive costs are cached, so a zero result is looked up again on every call.
             if (costeMaterial > 0.0m)
             {
-               cacheCoste.Add(idKey, costeMaterial);
+               cacheCoste[idKey] = costeMaterial;
             }
          }
 

@@ -1,5 +1,7 @@
 using System.Linq;
 using FENREVIA.Ofertas.Negocio.API;
+using FENREVIA.Ofertas.Negocio.Datos;
+using FENREVIA.Ofertas.Negocio.Modelo;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace FENREVIA.Ofertas.Negocio.Tests
@@ -46,6 +48,14 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             CollectionAssert.AreEqual(new[] { uno }, api.SeleccionarOfertasWeb("T06C1", "6T06A2").Select(o => o.IdOferta).ToArray());
             // Codes typed in lower case find the same offers.
             CollectionAssert.AreEqual(new[] { uno }, api.SeleccionarOfertasWeb("t06c1", "6t06a2").Select(o => o.IdOferta).ToArray());
+
+            // Searches on one unit of work leave its context usable for the next query.
+            using (var uow = new RepositorioManager(new OfertasEntities()))
+            {
+                Assert.AreEqual(2, uow.Ofertas.FiltrarOfertas(0, System.DateTime.Now.AddYears(-1), System.DateTime.Now.AddYears(1), null, null, "T06C1", null, null, false, false).Count);
+                Assert.AreEqual(2, uow.Ofertas.FiltrarOfertas(0, System.DateTime.Now.AddYears(-1), System.DateTime.Now.AddYears(1), null, null, null, null, "6T06A2", false, false).Count);
+                Assert.AreEqual("T06C2", uow.Ofertas.Obtener(tres).IdCliente);
+            }
         }
 
         [TestMethod]

@@ -133,6 +133,9 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             InsertarClientes();
             InsertarArticuloM3("6T16P1", "007", 1m, 2m);
             InsertarTarifa("01", "T16C1", "6T16P1", "EUR", -30, 300, 25, 3m, 50, 2.8m);
+            // A single price (tier 0): no scale column of its row holds a price.
+            InsertarArticuloM3("6T16P2", "007", 1m, 2m);
+            InsertarTarifa("01", "T16C1", "6T16P2", "EUR", -30, 300, 0, 4m);
             DateTime inicio = DateTime.Today.AddDays(10), fin = DateTime.Today.AddDays(100);
             DateTime? futura;
             Assert.IsFalse(api.ExistenTarifasIncrementoPrecios("T16C1", inicio, fin));
@@ -157,10 +160,10 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             Assert.IsTrue(api.ExisteTarifaFutura("T16C1", "EUR", DateTime.Today, out futura));
             Assert.AreEqual(inicio, futura);
             Assert.IsFalse(api.ExisteTarifaFutura("T16C1", "USD", DateTime.Today, out futura));
-            Assert.AreEqual("3.3 2.1 T16 Cliente uno", Filas(TablaDe(@"SELECT a.preciobase, a.coste, i.clientedescripcion FROM ofertas.incrementopreciosarticulo a
-                JOIN ofertas.incrementoprecio i USING (idincrementoprecios) WHERE i.cliente = 'T16C1'"), "preciobase", "coste", "clientedescripcion"));
-            Assert.AreEqual("01 " + inicio.AddDays(-1).ToString("yyyy-MM-dd") + " 3", Filas(Consultar(f => f.Cliente = "T16C1"), "TipoTarifa", "FechaFin", "25"));
-            Assert.AreEqual("01 " + inicio.ToString("yyyy-MM-dd") + " 3.3 3.08", Filas(Consultar(f => { f.Cliente = "T16C1"; f.Fecha = inicio; }), "TipoTarifa", "FechaInicio", "25", "50"));
+            Assert.AreEqual("6T16P1 3.3 2.1 T16 Cliente uno | 6T16P2 0 2.1 T16 Cliente uno", Filas(TablaDe(@"SELECT a.idarticulo, a.preciobase, a.coste, i.clientedescripcion FROM ofertas.incrementopreciosarticulo a
+                JOIN ofertas.incrementoprecio i USING (idincrementoprecios) WHERE i.cliente = 'T16C1' ORDER BY a.idarticulo"), "idarticulo", "preciobase", "coste", "clientedescripcion"));
+            Assert.AreEqual("01 " + inicio.AddDays(-1).ToString("yyyy-MM-dd") + " 3", Filas(Consultar(f => { f.Cliente = "T16C1"; f.Articulo = "6T16P1"; }), "TipoTarifa", "FechaFin", "25"));
+            Assert.AreEqual("01 " + inicio.ToString("yyyy-MM-dd") + " 3.3 3.08", Filas(Consultar(f => { f.Cliente = "T16C1"; f.Articulo = "6T16P1"; f.Fecha = inicio; }), "TipoTarifa", "FechaInicio", "25", "50"));
 
             Assert.ThrowsException<ArgumentException>(() => api.IncrementarPrecios(tarifas.Clone(), cliente, inicio, fin, primerEscalado, pdf, "es"));
         }

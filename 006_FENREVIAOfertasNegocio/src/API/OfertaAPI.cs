@@ -504,18 +504,17 @@ namespace FENREVIA.Ofertas.Negocio.API
         }
 
         /// <summary>
-        /// Removes only the first matching exclusion, and does nothing if none exists.
+        /// Removes every matching exclusion, and does nothing if none exists.
         /// </summary>
         public void IncluirClienteOferta(int idOferta, string idCliente)
         {
             using (var uow = new RepositorioManager(new OfertasEntities()))
             {
-                var clienteExcluido = uow.OfertaClienteExcluidos.Seleccionar(c => c.IdOferta == idOferta && c.IdCliente == idCliente).FirstOrDefault();
-                if (clienteExcluido != null)
+                foreach (var clienteExcluido in uow.OfertaClienteExcluidos.Seleccionar(c => c.IdOferta == idOferta && c.IdCliente == idCliente).ToList())
                 {
                     uow.OfertaClienteExcluidos.Eliminar(clienteExcluido);
-                    uow.SaveChanges();
                 }
+                uow.SaveChanges();
             }
         }
 

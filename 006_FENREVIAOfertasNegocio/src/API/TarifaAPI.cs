@@ -409,8 +409,8 @@ namespace FENREVIA.Ofertas.Negocio.API
                         });
                     }
                 }
-                // Max throws if no scale column yielded a price for the row.
-                articulo.PrecioBase = lineasArticulo.Max(p => p.Precio);
+                // A row with no price in any scale column gets a base price of 0.
+                articulo.PrecioBase = lineasArticulo.Select(p => p.Precio).DefaultIfEmpty().Max();
                 incrementoPrecios.Articulos.Add(articulo);
                 lineasTotal.AddRange(lineasArticulo);
             }

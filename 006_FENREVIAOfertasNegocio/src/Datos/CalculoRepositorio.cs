@@ -263,9 +263,9 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         {
             var dict = new Dictionary<short, decimal>();
 
-            // Disposing this connection closes the context's own connection, so later context use
-            // must reopen it. Opening an already open connection throws.
-            using (NpgsqlConnection cnn = Contexto.Database.Connection as NpgsqlConnection)
+            // Its own connection, built from the context's connection string, so disposing it
+            // leaves the context's connection alone.
+            using (NpgsqlConnection cnn = new NpgsqlConnection(Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand dbCommand = cnn.CreateCommand();
                 string sSql = "SP_InterfaseM3_PrecioCatalogo";
@@ -299,12 +299,12 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 
         /// <summary>
         /// Customer price history for one article. It uses the same connection handling as
-        /// ObtenerTarifaCatalogo, so the context's connection is closed afterwards.
+        /// ObtenerTarifaCatalogo, so the context's connection is left alone.
         /// </summary>
         internal DataTable ObtenerHistoricoPreciosCliente(string idArticulo, string idCliente, string moneda)
         {
             DataTable dt = new DataTable();
-            using (NpgsqlConnection cnn = Contexto.Database.Connection as NpgsqlConnection)
+            using (NpgsqlConnection cnn = new NpgsqlConnection(Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand dbCommand = cnn.CreateCommand();
                 string sSql = "SP_InterfaseM3_ObtenerPreciosCliente";
@@ -329,7 +329,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         internal DataTable ObtenerHistoricoPreciosOtrosCliente(string idArticulo, string idCliente, string moneda)
         {
             DataTable dt = new DataTable();
-            using (NpgsqlConnection cnn = Contexto.Database.Connection as NpgsqlConnection)
+            using (NpgsqlConnection cnn = new NpgsqlConnection(Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand dbCommand = cnn.CreateCommand();
                 string sSql = "SP_InterfaseM3_ObtenerPreciosOtrosClientes";

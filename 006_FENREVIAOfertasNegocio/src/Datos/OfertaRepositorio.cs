@@ -63,9 +63,9 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         {
             List<DatosOferta> ofertas = new List<DatosOferta>();
 
-            // The context's own connection is wrapped in using, so it is disposed when the block
-            // ends.
-            using (NpgsqlConnection connection = (NpgsqlConnection)this.Contexto.Database.Connection)
+            // Its own connection, built from the context's connection string, so disposing it
+            // leaves the context's connection alone.
+            using (NpgsqlConnection connection = new NpgsqlConnection(this.Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand command = connection.CreateCommand();
                 command.CommandText = "SP_ConsultaOfertas";
@@ -149,7 +149,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         {
             List<DatosOferta> ofertas = new List<DatosOferta>();
 
-            using (NpgsqlConnection connection = (NpgsqlConnection)this.Contexto.Database.Connection)
+            using (NpgsqlConnection connection = new NpgsqlConnection(this.Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand command = connection.CreateCommand();
                 command.CommandText = "SP_ConsultaArticuloOfertadoCliente";
@@ -291,7 +291,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         {
             List<PrecioEscaladoTarifa> resultado = new List<PrecioEscaladoTarifa>();
 
-            using (NpgsqlConnection connection = (NpgsqlConnection)this.Contexto.Database.Connection)
+            using (NpgsqlConnection connection = new NpgsqlConnection(this.Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand command = connection.CreateCommand();
                 command.CommandText = "SP_InterfaseM3_ObtenerPreciosTarifa";
@@ -363,7 +363,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         internal bool ValidarFechasVigencia(DateTime fechaInicio, DateTime fechaFin, string idCliente, string moneda, bool esSPOT)
         {
             bool resultado = false;
-            using (NpgsqlConnection connection = (NpgsqlConnection)this.Contexto.Database.Connection)
+            using (NpgsqlConnection connection = new NpgsqlConnection(this.Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand command = connection.CreateCommand();
                 command.CommandText = "SP_InterfaseM3_ValidarFechasVigencia";

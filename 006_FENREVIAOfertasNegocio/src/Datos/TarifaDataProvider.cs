@@ -24,9 +24,9 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         {
             DataSet ds = new DataSet();
 
-            // Disposing this connection closes the context's own connection, so each query method
-            // is meant to be called once per context.
-            using (NpgsqlConnection cn = Contexto.Database.Connection as NpgsqlConnection)
+            // Its own connection, built from the context's connection string, so disposing it
+            // leaves the context's connection alone.
+            using (NpgsqlConnection cn = new NpgsqlConnection(Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand comando = cn.CreateCommand();
                 comando.CommandText = "SP_InterfaseM3_ConsultaTarifas";
@@ -43,9 +43,8 @@ namespace FENREVIA.Ofertas.Negocio.Datos
                 comando.Parameters.Add("@verHistorico", NpgsqlDbType.Boolean).Value = filtro.VerHistorico;
                 comando.Parameters.Add("@verCoste", NpgsqlDbType.Boolean).Value = filtro.VerCoste;
                 comando.Parameters.Add("@verReferenciaInterna", NpgsqlDbType.Boolean).Value = filtro.VerReferenciaInterna;
-                // Allowed assistants are sent as one comma-separated string. It is sent with a
-                // size of 200, so a longer list gets cut short.
-                comando.Parameters.Add("@listaAsistentes", NpgsqlDbType.Varchar, 200).Value = string.Join(",", filtro.AsistentesPermitidas.ToArray());
+                // Allowed assistants are sent as one comma-separated string.
+                comando.Parameters.Add("@listaAsistentes", NpgsqlDbType.Varchar).Value = string.Join(",", filtro.AsistentesPermitidas.ToArray());
 
                 cn.Open();
 
@@ -62,7 +61,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 		{
 			DataSet ds = new DataSet();
 
-			using (NpgsqlConnection cn = Contexto.Database.Connection as NpgsqlConnection)
+			using (NpgsqlConnection cn = new NpgsqlConnection(Contexto.Database.Connection.ConnectionString))
 			{
 				NpgsqlCommand comando = cn.CreateCommand();
 				comando.CommandText = "SP_InterfaseM3_ConsultaComparativaVA";
@@ -76,7 +75,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 				// A null EscaladoKg is passed through DbHelper, presumably as DBNull, to mean no
 				// scale filter.
 				comando.Parameters.Add("@escaladoKg", NpgsqlDbType.Integer).Value = DbHelper.ToADOParameterValue(filtro.EscaladoKg, true);
-				comando.Parameters.Add("@listaAsistentes", NpgsqlDbType.Varchar, 200).Value = string.Join(",", filtro.AsistentesPermitidas.ToArray());
+				comando.Parameters.Add("@listaAsistentes", NpgsqlDbType.Varchar).Value = string.Join(",", filtro.AsistentesPermitidas.ToArray());
 
 				cn.Open();
 
@@ -98,7 +97,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 
         internal void IncrementarPrecios(int idIncrementoPrecios)
         {
-            using (NpgsqlConnection cn = Contexto.Database.Connection as NpgsqlConnection)
+            using (NpgsqlConnection cn = new NpgsqlConnection(Contexto.Database.Connection.ConnectionString))
             {
                 using (NpgsqlCommand comando = cn.CreateCommand())
                 {
@@ -123,7 +122,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 		{
 			DataSet ds = new DataSet();
 
-			using (NpgsqlConnection cn = Contexto.Database.Connection as NpgsqlConnection)
+			using (NpgsqlConnection cn = new NpgsqlConnection(Contexto.Database.Connection.ConnectionString))
 			{
 				NpgsqlCommand comando = cn.CreateCommand();
 				comando.CommandText = "SP_InterfaseM3_ExisteTarifaFutura";
