@@ -1,11 +1,13 @@
 using System;
 using System.Configuration;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Configuration;
 using System.Net.Mail;
 using System.Text;
+using System.Threading;
 using FENREVIA.Shared.Negocio.API;
 using FENREVIA.Shared.Negocio.Dominio;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -64,6 +66,23 @@ namespace FENREVIA.Shared.Negocio.Tests
             finally
             {
                 servicio.Close();
+            }
+
+            // With the service down, the failed call is logged and nothing escapes the send.
+            var registro = new StringWriter();
+            var escucha = new TextWriterTraceListener(registro);
+            Trace.Listeners.Add(escucha);
+            try
+            {
+                using (var mensaje = new MailMessage("t10@localhost", "cliente@localhost", "T10 Sin servicio", ""))
+                {
+                    new CanalNotificacionEmailServer(mensaje, Aplicaciones.Ofertas).Enviar();
+                }
+                Assert.IsTrue(SpinWait.SpinUntil(() => { escucha.Flush(); return registro.ToString().Contains("Error llamada al servicio de envio de correo"); }, TimeSpan.FromSeconds(30)));
+            }
+            finally
+            {
+                Trace.Listeners.Remove(escucha);
             }
         }
 

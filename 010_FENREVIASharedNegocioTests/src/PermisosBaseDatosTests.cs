@@ -13,7 +13,7 @@ namespace FENREVIA.Shared.Negocio.Tests
 
         /// <summary>
         /// t10admin: an administrator role. t10user: two roles (VA in both, cost in one) and its own plant and assistant.
-        /// t10sinroles: nothing. t10ingles: roles 3 (and 31002); t10ambos: roles 2 and 3; t10solo: only its own permission row.
+        /// t10sinroles: nothing. t10ingles: roles 2 (and 31002); t10frances: role 3; t10ambos: roles 2 and 3; t10solo: only its own permission row.
         /// </summary>
         [TestInitialize]
         public void Permisos()
@@ -29,8 +29,8 @@ namespace FENREVIA.Shared.Negocio.Tests
                 INSERT INTO shared.politicaseguridad VALUES (31001, 'T10Pol1'), (31002, 'T10Pol2');
                 INSERT INTO shared.rol_politicaseguridad VALUES (31002, 31001), (31001, 31002);
                 INSERT INTO shared.usuario VALUES (31001, 't10admin', 'Admin'), (31002, 't10user', 'Usuario Diez'), (31003, 't10sinroles', NULL),
-                                                  (31004, 't10ingles', NULL), (31005, 't10ambos', NULL), (31006, 't10solo', NULL);
-                INSERT INTO shared.usuario_rol VALUES (31001, 31001), (31002, 31002), (31002, 31003), (31004, 3), (31004, 31002), (31005, 2), (31005, 3);
+                                                  (31004, 't10ingles', NULL), (31005, 't10ambos', NULL), (31006, 't10solo', NULL), (31007, 't10frances', NULL);
+                INSERT INTO shared.usuario_rol VALUES (31001, 31001), (31002, 31002), (31002, 31003), (31004, 2), (31004, 31002), (31005, 2), (31005, 3), (31007, 3);
                 INSERT INTO shared.usuariopermiso VALUES (31002, true, true), (31006, false, true);
                 INSERT INTO shared.usuariopermiso_planta VALUES (31002, 31003), (31006, 31003);
                 INSERT INTO shared.usuariopermiso_asistente VALUES (31002, 'T10A2');
@@ -63,14 +63,15 @@ namespace FENREVIA.Shared.Negocio.Tests
             Assert.IsFalse(sinRoles.TieneAcceso || sinRoles.EsAdministrador || sinRoles.TieneAccesoVA);
             Assert.IsFalse(api.ObtenerPermisosAccesoUsuario("t10nadie").TieneAcceso);
 
-            // Without roles the user's own row decides; role 3 without role 2 reads English.
+            // Without roles the user's own row decides; role 2 (English) without role 3 (French) reads English.
             var solo = api.ObtenerPermisosAccesoUsuario("t10solo");
             Assert.IsTrue(solo.TieneAcceso && !solo.TieneAccesoVA && solo.TieneAccesoCoste);
             CollectionAssert.AreEqual(new[] { "T10P3" }, solo.PlantasAcceso);
             var ingles = api.ObtenerPermisosAccesoUsuario("t10ingles");
             Assert.AreEqual("EN", ingles.Idioma);
-            Assert.IsFalse(ingles.TieneAccesoVA, "role 3 has no permission row");
+            Assert.IsFalse(ingles.TieneAccesoVA, "role 2 has no permission row");
             Assert.AreEqual("ES", api.ObtenerPermisosAccesoUsuario("t10ambos").Idioma);
+            Assert.AreEqual("ES", api.ObtenerPermisosAccesoUsuario("t10frances").Idioma);
         }
 
         [TestMethod]

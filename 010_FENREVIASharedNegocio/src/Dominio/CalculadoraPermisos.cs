@@ -107,9 +107,9 @@ namespace FENREVIA.Shared.Negocio.Dominio
         /// </summary>
         private string ObtenerIdioma(Usuario usuario)
         {
-            if (usuario.Roles.Any(r => r.IdRol == IdRolIdiomaFrances))
+            if (usuario.Roles.Any(r => r.IdRol == IdRolIdiomaIngles))
             {
-                if (!usuario.Roles.Any(r => r.IdRol == IdRolIdiomaIngles))
+                if (!usuario.Roles.Any(r => r.IdRol == IdRolIdiomaFrances))
                 {
                     return Idiomas.Ingles;
                 }

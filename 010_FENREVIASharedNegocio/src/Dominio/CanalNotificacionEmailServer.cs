@@ -107,8 +107,8 @@ namespace FENREVIA.Shared.Negocio.Dominio
         }
 
         /// <summary>
-        /// Being async void, Enviar does not wait for it: exceptions thrown after the first await
-        /// cannot be caught by the caller, and the send may still be running when Enviar returns.
+        /// Being async void, Enviar does not wait for it: a failed call after the first await is
+        /// logged here, and the send may still be running when Enviar returns.
         /// </summary>
         private async void EnviarMensajeServicio(Guid codigo)
         {
@@ -130,19 +130,26 @@ namespace FENREVIA.Shared.Negocio.Dominio
 
             if (string.IsNullOrEmpty(urlServiciosAuthToken))
             {
-                // Without a token the call is made anonymously; a failed HTTP status is only
-                // logged and never thrown.
+                // Without a token the call is made anonymously; a failed HTTP status or call is
+                // only logged and never thrown.
                 using (var client = new HttpClient())
                 {
                     client.BaseAddress = new Uri(urlServicios);
                     client.DefaultRequestHeaders.Accept.Clear();
-                    // The relative path only joins onto the base address as expected if the
-                    // configured URL ends with a slash.
-                    var response = await client.PostAsync(string.Format("EnvioEmail/{0}", codigo.ToString()), null);
-                    if (!response.IsSuccessStatusCode)
+                    try
                     {
-                        Logger.Error(
-                            string.Format("Error llamada al servicio de envio de correo. IdMensaje: {0}; HTTP Response: {1}; HTTP Call: {2}", codigo.ToString(), response.StatusCode, response.RequestMessage.RequestUri), null);
+                        // The relative path only joins onto the base address as expected if the
+                        // configured URL ends with a slash.
+                        var response = await client.PostAsync(string.Format("EnvioEmail/{0}", codigo.ToString()), null);
+                        if (!response.IsSuccessStatusCode)
+                        {
+                            Logger.Error(
+                                string.Format("Error llamada al servicio de envio de correo. IdMensaje: {0}; HTTP Response: {1}; HTTP Call: {2}", codigo.ToString(), response.StatusCode, response.RequestMessage.RequestUri), null);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.Error(string.Format("Error llamada al servicio de envio de correo. IdMensaje: {0}; HTTP Call: {1}EnvioEmail/{0}", codigo.ToString(), urlServicios), e);
                     }
                 }
             }
