@@ -59,7 +59,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
             }
             catch (Exception ex)
             {
-                Logger.Error(string.Format("Calcular/{0}", parametros.IdArticulo), ex);
+                Logger.Error(string.Format("Calcular/{0}", parametros?.IdArticulo), ex);
 
                 return InternalServerError(ex);
             }
@@ -88,7 +88,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
                 }
                 else
                 {
-                    throw new HttpResponseException(HttpStatusCode.NotFound);
+                    return NotFound();
 
                 }
 
@@ -125,7 +125,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
                 }
                 else
                 {
-                    throw new HttpResponseException(HttpStatusCode.NotFound);
+                    return NotFound();
                 }
             }
             catch (Exception ex)
@@ -158,7 +158,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
                 }
                 else
                 {
-                    throw new HttpResponseException(HttpStatusCode.NotFound);
+                    return NotFound();
                 }
             }
             catch (Exception ex)
@@ -190,7 +190,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
                 }
                 else
                 {
-                    throw new HttpResponseException(HttpStatusCode.NotFound);
+                    return NotFound();
                 }
             }
             catch (Exception ex)

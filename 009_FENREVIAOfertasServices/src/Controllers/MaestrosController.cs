@@ -26,7 +26,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
                 }
                 else
                 {
-                    throw new HttpResponseException(HttpStatusCode.NotFound);
+                    return NotFound();
 
                 }
 
@@ -53,7 +53,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
                 }
                 else
                 {
-                    throw new HttpResponseException(HttpStatusCode.NotFound);
+                    return NotFound();
 
                 }
 

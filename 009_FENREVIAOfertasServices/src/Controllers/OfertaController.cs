@@ -19,9 +19,9 @@ namespace FENREVIA.Ofertas.Services.Controllers
         {
             //obtenemos las ofertas para un artículo 
             OfertaAPI apiOferta = new OfertaAPI();
-            var ofertasCliente = apiOferta.SeleccionarOfertasWeb(parametros.Cliente, parametros.Articulo);
             try
             {
+                var ofertasCliente = apiOferta.SeleccionarOfertasWeb(parametros.Cliente, parametros.Articulo);
                 if (ofertasCliente == null)
                 {
                     return NotFound();
@@ -30,7 +30,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
             }
             catch (Exception ex)
             {
-                Logger.Error(string.Format("Error Service Ofertas/{0}/{1}", parametros.Cliente, parametros.Articulo), ex);
+                Logger.Error(string.Format("Error Service Ofertas/{0}/{1}", parametros?.Cliente, parametros?.Articulo), ex);
 
                 return InternalServerError(ex);
             }
@@ -42,10 +42,10 @@ namespace FENREVIA.Ofertas.Services.Controllers
         public IHttpActionResult LineasOferta(int idOferta)
         {
             OfertaAPI apiOferta = new OfertaAPI();
-            var ofertasCliente = apiOferta.SeleccionarLineasOfertaWeb(idOferta);
 
             try
             {
+                var ofertasCliente = apiOferta.SeleccionarLineasOfertaWeb(idOferta);
                 if (ofertasCliente == null)
                 {
                     return NotFound();
@@ -65,10 +65,10 @@ namespace FENREVIA.Ofertas.Services.Controllers
         public IHttpActionResult PreciosLineaOferta(int idLineaOferta)
         {
             OfertaAPI apiOferta = new OfertaAPI();
-            var linea = apiOferta.ObtenerLineaOferta(idLineaOferta);
 
             try
             {
+                var linea = apiOferta.ObtenerLineaOferta(idLineaOferta);
                 if (linea == null)
                 {
                     return NotFound();

@@ -15,9 +15,10 @@ namespace FENREVIA.Ofertas.Services.Datos
                 {
                     if (principalContext.ValidateCredentials(_path, password))
                     {
-                        UserPrincipal user = UserPrincipal.FindByIdentity(principalContext, userName);
-
-                        return user.DisplayName.ToString();
+                        using (UserPrincipal user = UserPrincipal.FindByIdentity(principalContext, userName))
+                        {
+                            return user.DisplayName.ToString();
+                        }
                     }
                     return null;
                 }

@@ -70,7 +70,7 @@ namespace System.DirectoryServices.AccountManagement
         }
     }
 
-    public class UserPrincipal
+    public class UserPrincipal : IDisposable
     {
         public string SamAccountName { get; private set; }
 
@@ -83,6 +83,10 @@ namespace System.DirectoryServices.AccountManagement
         {
             var usuario = context.Buscar(identityValue);
             return usuario == null ? null : new UserPrincipal { SamAccountName = usuario[0], DisplayName = usuario[2] };
+        }
+
+        public void Dispose()
+        {
         }
     }
 }
