@@ -170,11 +170,11 @@ namespace FENREVIA.OfertasApp.ViewModels
             }
             catch (Exception ex)
             {
-                await App.Current.MainPage.DisplayAlert(Textos.Error, ex.Message, Textos.Aceptar);
-
                 IsEnabled = true;
                 IsRunning = false;
                 UserDialogs.Instance.HideLoading();
+
+                await App.Current.MainPage.DisplayAlert(Textos.Error, ex.Message, Textos.Aceptar);
             }
         }
 

@@ -28,9 +28,9 @@ namespace FENREVIA.OfertasApp.Views
         {
             try
             {
-                // SelectedItem is null when the picker is cleared, so the cast yields null and
-                // reading IdNegocio throws; the catch then shows that message.
+                // SelectedItem is null when the picker is cleared; there is nothing to load then.
                 var negocio = (Negocio)((Picker)sender).SelectedItem;
+                if (negocio == null) return;
                 await this._viewModel.CargarAplicaciones(negocio.IdNegocio);
             }
             catch (Exception ex)
