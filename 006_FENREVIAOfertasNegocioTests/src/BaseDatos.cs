@@ -59,14 +59,19 @@ namespace FENREVIA.Ofertas.Negocio.Tests
             Ejecutar(Limpieza);
         }
 
+        /// <summary>The database connection string inside the OfertasEntities connection string.</summary>
+        protected static string Cadena
+        {
+            get { return new EntityConnectionStringBuilder(ConfigurationManager.ConnectionStrings["OfertasEntities"].ConnectionString).ProviderConnectionString; }
+        }
+
         /// <summary>
         /// Runs SQL on the database of the OfertasEntities connection string; values go in as @p0, @p1, ... (null as
         /// NULL). Several statements in one call run in one transaction; the first value of the first row comes back.
         /// </summary>
         protected static object Ejecutar(string sql, params object[] valores)
         {
-            var cadena = new EntityConnectionStringBuilder(ConfigurationManager.ConnectionStrings["OfertasEntities"].ConnectionString).ProviderConnectionString;
-            using (var conexion = new NpgsqlConnection(cadena))
+            using (var conexion = new NpgsqlConnection(Cadena))
             using (var comando = new NpgsqlCommand(sql, conexion))
             {
                 for (var i = 0; i < valores.Length; i++)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Configuration;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -171,8 +170,7 @@ namespace FENREVIA.Ofertas.Negocio.Tests
         private static DataTable TablaDe(string sql)
         {
             var tabla = new DataTable();
-            var cadena = new System.Data.Entity.Core.EntityClient.EntityConnectionStringBuilder(ConfigurationManager.ConnectionStrings["OfertasEntities"].ConnectionString).ProviderConnectionString;
-            using (var adaptador = new Npgsql.NpgsqlDataAdapter(sql, cadena)) adaptador.Fill(tabla);
+            using (var adaptador = new Npgsql.NpgsqlDataAdapter(sql, Cadena)) adaptador.Fill(tabla);
             return tabla;
         }
 
