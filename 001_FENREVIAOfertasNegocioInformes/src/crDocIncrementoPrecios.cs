@@ -2,8 +2,8 @@ namespace FENREVIA.Ofertas.Negocio.Informes
 {
     /// <summary>
     /// Typed report for the price-increase document (data: dsIncrementoPrecios). InformeManager
-    /// sets one parameter per DocIncrementoPrecios text; that text set has no keys yet, so neither
-    /// has the report.
+    /// sets one parameter per DocIncrementoPrecios text; that text set has no keys, so neither has
+    /// the report.
     /// </summary>
     public class crDocIncrementoPrecios : CrystalDecisions.CrystalReports.Engine.ReportClass
     {
