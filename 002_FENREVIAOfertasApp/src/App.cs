@@ -14,7 +14,7 @@ namespace FENREVIA.OfertasApp
         public App()
         {
             DependencyService.Register<ILocalize, Localize>();
-            MainPage = Settings.IsLoggedIn ? new NavigationPage(new MenuPage()) : (Page)new LoginPage();
+            MainPage = Settings.IsLoggedIn ? new NavigationPage(new MenuPage()) : new LoginPage();
         }
     }
 }
