@@ -11,9 +11,7 @@ namespace FENREVIA.OfertasAPP.Negocio.API
         public async Task<List<KeyValuePair<Int16, decimal>>> ObtenerPrecio(ParametrosCalculoPrecio parametro)
         {
             CalculadoraDataProvider dataProvider = new CalculadoraDataProvider();
-            var precio = await dataProvider.GetPrecio(parametro);
-
-            return precio;
+            return await dataProvider.GetPrecio(parametro);
         }
 
         public async Task<List<Model.Negocio>> ObtenerNegocios()
@@ -24,13 +22,13 @@ namespace FENREVIA.OfertasAPP.Negocio.API
 
         public async Task<List<Polimero>> ObtenerPolimeros()
         {
-            Data.CalculadoraDataProvider dataProvider = new Data.CalculadoraDataProvider();
+            CalculadoraDataProvider dataProvider = new CalculadoraDataProvider();
             return await dataProvider.GetPolimeros();
         }
 
         public async Task<List<Aplicacion>> ObtenerAplicaciones(Int16 idNegocio)
         {
-            Data.CalculadoraDataProvider dataProvider = new Data.CalculadoraDataProvider();
+            CalculadoraDataProvider dataProvider = new CalculadoraDataProvider();
             return await dataProvider.GetAplicaciones(idNegocio);
         }
 

@@ -24,8 +24,7 @@ namespace FENREVIA.OfertasAPP.Negocio.API
         public async Task<List<KeyValuePair<Int16, decimal>>> ObtenerPrecio(int idLineaOferta)
         {
             OfertasDataProvider dataProvider = new OfertasDataProvider();
-            var precio = await dataProvider.GetPreciosLineaOferta(idLineaOferta);
-            return precio;
+            return await dataProvider.GetPreciosLineaOferta(idLineaOferta);
         }
 
         public async Task<bool> EnviarMail(int idOferta, List<string> articulos, string destinatario)

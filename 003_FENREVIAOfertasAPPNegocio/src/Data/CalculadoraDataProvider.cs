@@ -16,7 +16,7 @@ namespace FENREVIA.OfertasAPP.Negocio.Data
             using (HttpClient client = HttpHelper.GetHttpClient())
             {
                 var param = new StringContent(JsonConvert.SerializeObject(parametro), Encoding.UTF8, "application/json");
-                HttpResponseMessage response = await client.PostAsync("OfertasServices/Calculadora/Calcular", param);
+                HttpResponseMessage response = await client.PostAsync($"{resourcePrefix}/Calcular", param);
                 if (response.IsSuccessStatusCode)
                 {
                     var jsonObject = await response.Content.ReadAsStringAsync();

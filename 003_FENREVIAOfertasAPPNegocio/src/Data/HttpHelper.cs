@@ -10,10 +10,9 @@ namespace FENREVIA.OfertasAPP.Negocio.Data
     {
         internal static HttpClient GetHttpClient()
         {
-            string user = Settings.ServiceUser; string pwd = Settings.ServicePassword;
             var handler = new HttpClientHandler()
             {
-                Credentials = new NetworkCredential(user, pwd)
+                Credentials = new NetworkCredential(Settings.ServiceUser, Settings.ServicePassword)
             };
            
             HttpClient client = new HttpClient(handler)

@@ -16,7 +16,7 @@ namespace FENREVIA.OfertasAPP.Negocio.Data
         {
             using (HttpClient client = HttpHelper.GetHttpClient())
             {
-                HttpResponseMessage response = await client.PostAsync("OfertasServices/Oferta/Ofertas", new StringContent(JsonConvert.SerializeObject(parametro), Encoding.UTF8, "application/json"));
+                HttpResponseMessage response = await client.PostAsync($"{resourcePrefix}/Ofertas", new StringContent(JsonConvert.SerializeObject(parametro), Encoding.UTF8, "application/json"));
                 if (response.IsSuccessStatusCode)
                 {
                     var jsonObject = await response.Content.ReadAsStringAsync();
@@ -65,7 +65,7 @@ namespace FENREVIA.OfertasAPP.Negocio.Data
                 parametro.IdOferta = idOferta;
                 parametro.Articulos = articulos;
                 parametro.Destinatario = destinatario;
-                HttpResponseMessage response = await client.PostAsync("OfertasServices/Oferta/MailOferta", new StringContent(JsonConvert.SerializeObject(parametro), Encoding.UTF8, "application/json"));
+                HttpResponseMessage response = await client.PostAsync($"{resourcePrefix}/MailOferta", new StringContent(JsonConvert.SerializeObject(parametro), Encoding.UTF8, "application/json"));
                 if (response.IsSuccessStatusCode)
                 {
                     return true;

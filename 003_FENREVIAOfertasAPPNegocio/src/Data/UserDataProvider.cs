@@ -9,12 +9,12 @@ namespace FENREVIA.OfertasAPP.Negocio.Data
 {
     class UserDataProvider
     {
-		private const string resourcePrefix = "OfertasServices/Usuario";
+        private const string resourcePrefix = "OfertasServices/Usuario";
         internal async Task<string> GetUser(Credenciales parametro)
         {
             using (HttpClient client = HttpHelper.GetHttpClient())
             {
-                HttpResponseMessage response = await client.PostAsync("OfertasServices/Usuario/ValidarUsuario", new StringContent(JsonConvert.SerializeObject(parametro), Encoding.UTF8, "application/json"));
+                HttpResponseMessage response = await client.PostAsync($"{resourcePrefix}/ValidarUsuario", new StringContent(JsonConvert.SerializeObject(parametro), Encoding.UTF8, "application/json"));
                 if (response.IsSuccessStatusCode)
                 {
                     var jsonObject = await response.Content.ReadAsStringAsync();

@@ -5,6 +5,8 @@ namespace FENREVIA.OfertasAPP.Negocio.Helpers
 {
     public static class Settings
     {
+        #region Setting Constants
+
         private const string SettingsKey = "settings_key";
         private static readonly string SettingsDefault = string.Empty;
 
@@ -19,7 +21,8 @@ namespace FENREVIA.OfertasAPP.Negocio.Helpers
 
         private const string IsRememberTokenKey = "isRemember_key";
         private static readonly bool IsRememberTokenDefault = false;
-        #region Setting Constants
+
+        #endregion
 
         private static ISettings AppSettings => CrossSettings.Current;
 
@@ -64,6 +67,5 @@ namespace FENREVIA.OfertasAPP.Negocio.Helpers
         public static string ServiceUser => AppSettings.GetValueOrDefault("serviceUser_key", "webservice");
 
         public static string ServicePassword => AppSettings.GetValueOrDefault("servicePassword_key", string.Empty);
-        #endregion
     }
 }
