@@ -35,13 +35,13 @@ namespace FENREVIA.DT.Informes
                     try
                     {
                         if (texto.Key.StartsWith("S1_"))
-                            reportHojaSeguridad.SetParameterValue(texto.Key, texto.Value, reportHojaSeguridad.Subreports["crPeligrosos"].Name.ToString());
+                            reportHojaSeguridad.SetParameterValue(texto.Key, texto.Value, reportHojaSeguridad.Subreports["crPeligrosos"].Name);
                         if (texto.Key.StartsWith("S2_"))
-                            reportHojaSeguridad.SetParameterValue(texto.Key, texto.Value, reportHojaSeguridad.Subreports["crNormas"].Name.ToString());
+                            reportHojaSeguridad.SetParameterValue(texto.Key, texto.Value, reportHojaSeguridad.Subreports["crNormas"].Name);
                         if (texto.Key.StartsWith("S3_"))
                         {
-                            reportHojaSeguridad.SetParameterValue(texto.Key, texto.Value, reportHojaSeguridad.Subreports["crAnexoXIV"].Name.ToString());
-                            reportHojaSeguridad.SetParameterValue(texto.Key, texto.Value, reportHojaSeguridad.Subreports["crAnexoXVII"].Name.ToString());
+                            reportHojaSeguridad.SetParameterValue(texto.Key, texto.Value, reportHojaSeguridad.Subreports["crAnexoXIV"].Name);
+                            reportHojaSeguridad.SetParameterValue(texto.Key, texto.Value, reportHojaSeguridad.Subreports["crAnexoXVII"].Name);
                         }
                         reportHojaSeguridad.SetParameterValue(texto.Key, texto.Value);
                     }

@@ -13,7 +13,7 @@ namespace FENREVIA.DT.Informes
             string nombreFichero = string.Empty;
             // Only ES keeps Spanish for the title; any other language falls back to English,
             // though the original language code still goes into the name.
-            string _idioma = (idioma == "ES") ? "ES" : "EN";
+            string idiomaTitulo = (idioma == "ES") ? "ES" : "EN";
             GestorTextosReport gestorTextos = new GestorTextosReport(new ResourceManager(ReportFileInfoProvider.ObtenerNamespace(tipoDocumento)
                 , System.Reflection.Assembly.GetExecutingAssembly()));
 
@@ -32,7 +32,7 @@ namespace FENREVIA.DT.Informes
                     // Title text comes from the type's own resources, so these four types need a
                     // TituloInforme entry; e.g. title, item 123 and language FR give
                     // Title_123_FR.pdf.
-                    string titulo = gestorTextos.ObtenerTextoDocumento("TituloInforme", _idioma);
+                    string titulo = gestorTextos.ObtenerTextoDocumento("TituloInforme", idiomaTitulo);
                     nombreFichero = string.Format("{0}_{1}_{2}.pdf", titulo.ToValidFileName(), articuloAlbaran, idioma);
                     break;
                 default:

@@ -228,8 +228,6 @@ namespace FENREVIA.DT.Informes.Reports
         {
             get
             {
-                // Name kept as generated from the report parameter; the suffix is part of the
-                // name.
                 return this.DataDefinition.ParameterFields[9];
             }
         }
@@ -260,7 +258,6 @@ namespace FENREVIA.DT.Informes.Reports
         {
             get
             {
-                // Name is taken from the report parameter as it stands.
                 return this.DataDefinition.ParameterFields[12];
             }
         }
