@@ -514,7 +514,7 @@ BEGIN
      ORDER BY c.orden, c.idcontrolcalidad;
 END $$;
 
--- The specifications of an article: its quality-control parameters with their ranges (raw SqlClient call; the
+-- The specifications of an article: its quality-control parameters with their ranges (called through NpgsqlCommand; the
 -- columns land in dsEspecificaciones.Especificaciones).
 DROP FUNCTION IF EXISTS dt.SP_EspecificacionesReport;
 CREATE FUNCTION dt.SP_EspecificacionesReport("idArticulo" varchar, "idPlanta" varchar)

@@ -21,8 +21,7 @@ namespace FENREVIA.DT.Negocio.Datos
         public IQueryable<Aditivo> Seleccionar(System.Linq.Expressions.Expression<Func<Aditivo, bool>> predicate)
         {
             // Results are ordered by id so callers get a stable listing order.
-            var query = dbContext.Aditivos.Where(predicate).OrderBy(a => a.IdAditivo);
-            return query;
+            return dbContext.Aditivos.Where(predicate).OrderBy(a => a.IdAditivo);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using FENREVIA.DT.Negocio.Dominio;
 using FENREVIA.DT.Negocio.Modelo;
 using System.Linq.Expressions;
 using System.Data.Entity;
@@ -28,7 +29,7 @@ namespace FENREVIA.DT.Negocio.Datos
         {
             // Only material rows with formula type KIT supply the internal article, and when
             // several match, the first one is taken.
-            return dbContext.Materiales.Where(m => m.IdArticulo == id && m.TipoFormula == "KIT")
+            return dbContext.Materiales.Where(m => m.IdArticulo == id && m.TipoFormula == Constantes.FormulaKIT)
                                        .Select(m => m.ArticuloInterno)
                                        .FirstOrDefault();
         }

@@ -24,8 +24,7 @@ namespace FENREVIA.DT.Negocio.Datos
         {
             // The query stays deferred; it runs only when the caller enumerates it, against this
             // repository's context.
-            var query = dbContext.CAS.Where(predicate).OrderBy(c => c.IdCAS);
-            return query;
+            return dbContext.CAS.Where(predicate).OrderBy(c => c.IdCAS);
         }
 
         public void Guardar(CAS entity)
@@ -59,11 +58,9 @@ namespace FENREVIA.DT.Negocio.Datos
 
         public List<Clasificacion> ObtenerClasificacion(string idCAS)
         {
-            List<Clasificacion> clasificacion = dbContext.Clasificacion
+            return dbContext.Clasificacion
                 .Include(x => x.Norma).Include(x => x.TipoClasificacion)
                 .Where(x => x.IdCAS == idCAS).ToList();
-
-            return clasificacion;
         }
 
         public void GuardarClasificacion(Clasificacion entity)

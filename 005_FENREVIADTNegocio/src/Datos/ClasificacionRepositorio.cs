@@ -21,8 +21,7 @@ namespace FENREVIA.DT.Negocio.Datos
 
         public IQueryable<Clasificacion> Seleccionar(System.Linq.Expressions.Expression<Func<Clasificacion, bool>> predicate)
         {
-            var query = dbContext.Clasificacion.Where(predicate).OrderBy(a => a.Descripcion);
-            return query;
+            return dbContext.Clasificacion.Where(predicate).OrderBy(a => a.Descripcion);
         }
     }
 }

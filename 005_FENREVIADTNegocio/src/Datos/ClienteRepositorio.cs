@@ -21,8 +21,7 @@ namespace FENREVIA.DT.Negocio.Datos
         public IQueryable<Cliente> Seleccionar(System.Linq.Expressions.Expression<Func<Cliente, bool>> predicate)
         {
             // The returned query is deferred and ordered by client id.
-            var query = dbContext.Clientes.Where(predicate).OrderBy(a => a.IdCliente);
-            return query;
+            return dbContext.Clientes.Where(predicate).OrderBy(a => a.IdCliente);
         }
     }
 }

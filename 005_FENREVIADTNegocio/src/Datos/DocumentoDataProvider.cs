@@ -427,7 +427,7 @@ namespace FENREVIA.DT.Negocio.Datos
                     itemDataSource.MetalPesado = item.MetalPesado;
                     itemDataSource.Temperatura = item.Temperatura.ToString();
                     itemDataSource.ToxicidadAditivo = string.Empty;
-                    itemDataSource.ToxicidadPigmento = ((int)(item.ToxicidadPigmento ?? 0)).ToString();
+                    itemDataSource.ToxicidadPigmento = (item.ToxicidadPigmento ?? 0).ToString();
                     itemDataSource.Dialirides = item.Dialirides;
                     itemDataSource.GrupoTecnologico = item.GrupoTecnologico;
                     itemDataSource.EsMezclaColorantes = this.EsMezclaColorantes(item.GrupoTecnologico);
@@ -614,7 +614,6 @@ namespace FENREVIA.DT.Negocio.Datos
         public dsCertificado ObtenerDatasourceCertificado(short idPlanta, string codigoArticulo, string codigoArticuloAlbaran, string codigoArticuloInterno, string idioma, bool calcularSiNoExiste, out string fileName)
         {
             var ds = new dsCertificado();
-            var stringIdPlanta = idPlanta.ToString("000");
             var api = new ArticuloSharedAPI();
 
             Logger.Debug(string.Format("Certificado (codigoArticulo={0};codigoArticuloAlbaran={1};idioma={2};calcularSiNoExiste={3}: ObtenerDatasourceCertificado Start", codigoArticulo, codigoArticuloAlbaran, idioma, calcularSiNoExiste));
@@ -656,7 +655,6 @@ namespace FENREVIA.DT.Negocio.Datos
         public dsEspecificaciones ObtenerDatasourceEspecificaciones(short idPlanta, string codigoArticulo, string codigoArticuloAlbaran, string codigoArticuloInterno, out string fileName)
         {
             var ds = new dsEspecificaciones();
-            var stringIdPlanta = idPlanta.ToString("000");
             var api = new ArticuloSharedAPI();
 
             Logger.Debug(string.Format("Especificaciones (codigoArticulo={0};codigoArticuloAlbaran={1}: ObtenerDatasourceEspecificaciones Start", codigoArticulo, codigoArticuloAlbaran));
@@ -709,9 +707,9 @@ namespace FENREVIA.DT.Negocio.Datos
                         cmd.CommandType = System.Data.CommandType.StoredProcedure;
                         cmd.Parameters.AddWithValue("@idArticulo", codigoArticulo);
                         cmd.Parameters.AddWithValue("@idPlanta", idPlanta.ToString("000"));
-                        using (NpgsqlDataAdapter rdr = new NpgsqlDataAdapter(cmd))
+                        using (NpgsqlDataAdapter dataAdapter = new NpgsqlDataAdapter(cmd))
                         {
-                            rdr.Fill(ds.Especificaciones);
+                            dataAdapter.Fill(ds.Especificaciones);
                         }
                     }
                 }

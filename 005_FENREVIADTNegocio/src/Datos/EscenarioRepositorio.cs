@@ -21,21 +21,19 @@ namespace FENREVIA.DT.Negocio.Datos
         /// </summary>
         public Escenario_Idioma ObtenerEscenarioIdioma(int idEscenario, string idIdioma)
         {
-            var es = dbContext.Escenario_Idioma
+            return dbContext.Escenario_Idioma
                         .Include("Escenario.Escenario_Idioma.Idioma")
                         .Where(e => e.IdEscenario == idEscenario && e.IdIdioma == idIdioma)
                         .FirstOrDefault();
-            return es;
         }
 
         public IQueryable<Escenario> Seleccionar(System.Linq.Expressions.Expression<Func<Escenario, bool>> predicate)
         {
             // Language rows and their languages are loaded eagerly; unlike other repositories, no
             // order is applied.
-            var query = dbContext.Escenarios
+            return dbContext.Escenarios
                 .Include("Escenario_Idioma.Idioma")
                 .Where(predicate);
-            return query;
         }
 
         public void GuardarEscenarioIdioma(Escenario_Idioma entity, string codigo)

@@ -32,13 +32,13 @@ namespace FENREVIA.DT.Negocio.Datos
 			// Stamped on both update and insert, so the caller's value is always overwritten.
 			entity.FechaModificacion = DateTime.Now;
 
-			PlasticoDT inspeccion = this.dbContext.PlasticoDTs.Find(entity.IdArticulo);
-			if (inspeccion != null)
+			PlasticoDT plastico = this.dbContext.PlasticoDTs.Find(entity.IdArticulo);
+			if (plastico != null)
 			{
 				// Copies every scalar from the incoming entity; the stored creation date is kept,
 				// since a caller may send it unset.
-				entity.FechaCreacion = inspeccion.FechaCreacion;
-				this.dbContext.Entry(inspeccion).CurrentValues.SetValues(entity);
+				entity.FechaCreacion = plastico.FechaCreacion;
+				this.dbContext.Entry(plastico).CurrentValues.SetValues(entity);
 			}
 			else
 			{
@@ -174,7 +174,7 @@ namespace FENREVIA.DT.Negocio.Datos
 					EN71 = plastico.EN71,
 					IdAditivo = plastico.IdAditivo,
 					MetalPesado = plastico.MetalPesado,
-					SolidezLuz = (int?)plastico.SolidezLuz,
+					SolidezLuz = plastico.SolidezLuz,
 					SolidezIntemperie = plastico.SolidezIntemperie,
 					Temperatura = plastico.Temperatura,
 					Toxicidad = plastico.Toxicidad,

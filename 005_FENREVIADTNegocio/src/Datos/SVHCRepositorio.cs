@@ -20,8 +20,7 @@ namespace FENREVIA.DT.Negocio.Datos
 
         public IQueryable<SVHC> Seleccionar(System.Linq.Expressions.Expression<Func<SVHC, bool>> predicate)
         {
-            var query = dbContext.SVHCs.Where(predicate).OrderBy(s => s.Descripcion);
-            return query;
+            return dbContext.SVHCs.Where(predicate).OrderBy(s => s.Descripcion);
         }
 
         public void Guardar(SVHC entity)

@@ -17,8 +17,7 @@ namespace FENREVIA.DT.Negocio.Datos
         {
             // The predicate is translated to SQL, so it may use only members the provider can
             // translate.
-            var query = dbContext.TipoPlasticoDTs.Where(predicate).OrderBy(c => c.Descripcion);
-            return query;
+            return dbContext.TipoPlasticoDTs.Where(predicate).OrderBy(c => c.Descripcion);
         }
     }
 }

@@ -19,32 +19,28 @@ namespace FENREVIA.DT.Negocio.Datos
 
         public IQueryable<Usuario> Seleccionar(System.Linq.Expressions.Expression<Func<Usuario, bool>> predicate)
         {
-            var query = dbContext.Usuarios.Where(predicate).OrderBy(c => c.IdUsuario);
-            return query;
+            return dbContext.Usuarios.Where(predicate).OrderBy(c => c.IdUsuario);
         }
 
         public IQueryable<Rol> ObtenerRoles(System.Linq.Expressions.Expression<Func<Rol, bool>> predicate)
         {
             // Roles come back unordered, so their order is whatever the database returns.
-            var query = dbContext.Roles.Where(predicate);
-            return query;
+            return dbContext.Roles.Where(predicate);
         }
 
         public Usuario ObtenerUsuario(string usuario)
         {
             // If several users share the name, the first one the database returns is used; null
             // means no match.
-            var query = dbContext.Usuarios.
+            return dbContext.Usuarios.
                 Where(u => u.NombreUsuario == usuario).FirstOrDefault();
-            return query;
         }
 
         public Rol ObtenerRol(string rol)
         {
             // Roles are matched by their description text; null is returned when none matches.
-            var query = dbContext.Roles.
+            return dbContext.Roles.
                 Where(r => r.Descripcion == rol).FirstOrDefault();
-            return query;
         }
     }
 }

@@ -36,9 +36,9 @@ namespace FENREVIA.DT.Negocio.Dominio
 
         public List<Idioma> SeleccionarIdioma()
         {
-            IdiomaRepositorio idioma = new IdiomaRepositorio();
+            IdiomaRepositorio rep = new IdiomaRepositorio();
 
-            return idioma.Seleccionar(p => true).ToList();
+            return rep.Seleccionar(p => true).ToList();
         }
 
         /// <summary>

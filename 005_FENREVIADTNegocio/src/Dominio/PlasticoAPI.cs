@@ -32,9 +32,8 @@ namespace FENREVIA.DT.Negocio.Dominio
 
         public List<Aditivo> SeleccionarAditivos()
         {
-            // The local repository hides the plastic data field for the rest of this method.
-            AditivoRepositorio repositorio = new AditivoRepositorio();
-            return repositorio.Seleccionar(a => true).ToList();
+            AditivoRepositorio rep = new AditivoRepositorio();
+            return rep.Seleccionar(a => true).ToList();
         }
 
         public bool ExisteArticulo(string idArticulo)
