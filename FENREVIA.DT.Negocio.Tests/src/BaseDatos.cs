@@ -9,7 +9,7 @@ using Npgsql;
 namespace FENREVIA.DT.Negocio.Tests
 {
     /// <summary>
-    /// Tests that put their own rows into the documentation schema (005_FENREVIADTNegocio/sql/dt.sql, loaded by .ci/run).
+    /// Tests that put their own rows into the documentation schema (FENREVIA.DT.Negocio/sql/dt.sql, loaded by .ci/run).
     /// Their articles are coded "_T05...", other text keys hold "T05", numeric keys start at 31001 and languages are
     /// described "T05..."; those rows are removed before and after each test.
     /// </summary>
