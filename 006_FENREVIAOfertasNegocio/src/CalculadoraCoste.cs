@@ -25,7 +25,7 @@ namespace FENREVIA.Ofertas.Negocio
          var result = api.CosteMateriales(idArticulo, idPlanta, out warnings);
          // Plant 16 costs come back in CZK and are converted to EUR; zero or negative costs skip
          // the conversion call.
-         if (idPlanta == 16 && result > 0.0m)
+         if (idPlanta == (short)Plantas.Czech && result > 0.0m)
          {
             DivisaSharedAPI divAPI = new DivisaSharedAPI();
             result = divAPI.ObtenerImporteOtraDivisa(result, "CZK", "EUR");

@@ -34,10 +34,10 @@ namespace FENREVIA.Ofertas.Negocio
          }
          else
          {
-            this.CalcularPrecioTipoPrecio(parametros, precios, configCalculo, 2);
+            this.CalcularPrecioTipoPrecio(parametros, precios, configCalculo, (short)Precios.Recomendado);
          }
 
-         this.CalcularPrecioTipoPrecio(parametros, precios, configCalculo, 1);
+         this.CalcularPrecioTipoPrecio(parametros, precios, configCalculo, (short)Precios.Minimo);
 
          // Costs are in EUR; for any other currency cost, minimum, non-catalogue recommended
          // prices and material cost are all multiplied by the same rate. Catalogue prices are
@@ -124,7 +124,7 @@ namespace FENREVIA.Ofertas.Negocio
 
       private void CalcularCriterioPolimero(ParametrosCalculoPrecio parametros, DatosPrecioCalculado precios, ConfiguracionCalculo configCalculo, short tipoPrecio)
       {
-         if (configCalculo.ContieneCriterio(2))
+         if (configCalculo.ContieneCriterio((short)Criterios.Polimero))
          {
             foreach (var escaladoKg in ListaEscaladosKg.EscaladosKg)
             {
@@ -143,7 +143,7 @@ namespace FENREVIA.Ofertas.Negocio
 
       private void CalcularCriterioDistribuidor(ParametrosCalculoPrecio parametros, DatosPrecioCalculado precios, ConfiguracionCalculo configCalculo, short tipoPrecio)
       {
-         if (configCalculo.ContieneCriterio(3))
+         if (configCalculo.ContieneCriterio((short)Criterios.Distribuidor))
          {
             precios.AplicarIncrementoPorcentaje(parametros.IncrementoNoDistribuidor, tipoPrecio);
          }
@@ -151,7 +151,7 @@ namespace FENREVIA.Ofertas.Negocio
 
       private void CalcularCriterioAjusteEscaladoKg(ParametrosCalculoPrecio parametros, DatosPrecioCalculado precios, ConfiguracionCalculo configCalculo, short tipoPrecio)
       {
-         if (configCalculo.ContieneCriterio(4))
+         if (configCalculo.ContieneCriterio((short)Criterios.AjusteEscaladoKg))
          {
             if (configCalculo.Calculo.IdEscaladoKgBase == null)
             {
@@ -189,7 +189,7 @@ namespace FENREVIA.Ofertas.Negocio
 
       private void CalcularCriterioArea(ParametrosCalculoPrecio parametros, DatosPrecioCalculado precios, ConfiguracionCalculo configCalculo, short tipoPrecio)
       {
-         if (configCalculo.ContieneCriterio(5))
+         if (configCalculo.ContieneCriterio((short)Criterios.Area))
          {
             foreach (var escaladoKg in ListaEscaladosKg.EscaladosKg)
             {
@@ -205,7 +205,7 @@ namespace FENREVIA.Ofertas.Negocio
 
       private void CalcularCriterioComisionista(ParametrosCalculoPrecio parametros, DatosPrecioCalculado precios, ConfiguracionCalculo configCalculo, short tipoPrecio)
       {
-         if (configCalculo.ContieneCriterio(6))
+         if (configCalculo.ContieneCriterio((short)Criterios.Comisionista))
          {
             precios.AplicarIncrementoPorcentaje(parametros.Comision, tipoPrecio);
          }
@@ -221,9 +221,9 @@ namespace FENREVIA.Ofertas.Negocio
          {
             switch (valorArea.IdTipoValor)
             {
-               case 2:
+               case (short)TiposValor.Incremento:
                   return precio + valorArea.Valor;
-               case 3:
+               case (short)TiposValor.Porcentaje:
                   var valorAreaImporte = (precio * valorArea.Valor) / percent;
                   return precio + valorAreaImporte;
                default:
@@ -246,9 +246,9 @@ namespace FENREVIA.Ofertas.Negocio
          {
             switch (valorPolimero.IdTipoValor)
             {
-               case 2:
+               case (short)TiposValor.Incremento:
                   return precio + valorPolimero.Valor;
-               case 3:
+               case (short)TiposValor.Porcentaje:
                   var valorPolimeroImporte = (precio * valorPolimero.Valor) / percent;
                   return precio + valorPolimeroImporte;
                default:
@@ -269,9 +269,9 @@ namespace FENREVIA.Ofertas.Negocio
          {
             switch (valorAjuste.IdTipoValor)
             {
-               case 2:
+               case (short)TiposValor.Incremento:
                   return precio + valorAjuste.Valor;
-               case 3:
+               case (short)TiposValor.Porcentaje:
                   var calcValor = (precio * valorAjuste.Valor) / percent;
                   return precio + calcValor;
                default:
@@ -288,11 +288,11 @@ namespace FENREVIA.Ofertas.Negocio
          {
             switch (valor.IdTipoValor)
             {
-               case 2:
+               case (short)TiposValor.Incremento:
                   return coste + valor.Valor;
-               case 3:
+               case (short)TiposValor.Porcentaje:
                   return coste + (coste * valor.Valor) / 100;
-               case 1:
+               case (short)TiposValor.ValorFinal:
                   return valor.Valor;
                default:
                   return null;

@@ -19,7 +19,7 @@ namespace FENREVIA.Ofertas.Negocio
       /// </summary>
       public bool ContieneCriterio(short idCriterio)
       {
-         return (this.Calculo != null && this.Calculo.Criterios != null && (this.Calculo.Criterios.Any(c => c.IdCriterio == idCriterio) || idCriterio == 1));
+         return (this.Calculo != null && this.Calculo.Criterios != null && (this.Calculo.Criterios.Any(c => c.IdCriterio == idCriterio) || idCriterio == (short)Criterios.ValoresCalculo));
       }
 
       /// <summary>

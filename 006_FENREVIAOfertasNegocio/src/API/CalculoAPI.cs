@@ -224,7 +224,7 @@ namespace FENREVIA.Ofertas.Negocio.API
                     }).Distinct().ToList();
                 // Si se usa el criterio de ajuste por kg, cogemos los valores de precio y kg que se hayan
                 // introducido en él, y los añadimos a los valores del criterio base
-                if (UsaCriterio(calc.IdNegocio, 4))
+                if (UsaCriterio(calc.IdNegocio, (short)Criterios.AjusteEscaladoKg))
                 {
                     // UsaCriterio above opens its own context, separate from rm. This call reads
                     // through rm, so it sees only committed data.

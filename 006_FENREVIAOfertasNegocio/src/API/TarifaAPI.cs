@@ -153,9 +153,9 @@ namespace FENREVIA.Ofertas.Negocio.API
                 // row scans the whole table, so cost grows with the square of the row count.
                 row["NoAplica"] = !verHistorico && (
                     (
-                        row.Field<string>("TipoTarifa") == "01" &&
+                        row.Field<string>("TipoTarifa") == TipoTarifa.Tarifa &&
                         dt.AsEnumerable().Any(p =>
-                            p.Field<string>("TipoTarifa") != "01" &&
+                            p.Field<string>("TipoTarifa") != TipoTarifa.Tarifa &&
                             p.Field<string>("IdArticulo") == row.Field<string>("IdArticulo") &&
                             p.Field<string>("Cliente") == row.Field<string>("Cliente") &&
                             // IQAPdev-25
@@ -163,9 +163,9 @@ namespace FENREVIA.Ofertas.Negocio.API
                     )
                     ||
                     (
-                        row.Field<string>("TipoTarifa") == "OF" &&
+                        row.Field<string>("TipoTarifa") == TipoTarifa.Oferta &&
                         dt.AsEnumerable().Any(p =>
-                            p.Field<string>("TipoTarifa") == "SP" &&
+                            p.Field<string>("TipoTarifa") == TipoTarifa.OfertaSPOT &&
                             p.Field<string>("IdArticulo") == row.Field<string>("IdArticulo") &&
                             p.Field<string>("Cliente") == row.Field<string>("Cliente") &&
                             // IQAPdev-25
@@ -430,7 +430,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         public bool ExisteTarifaFutura(string cliente, string moneda, DateTime fechaInicio,
             out DateTime? fechaInicioFutura)
         {
-            fechaInicioFutura = default(DateTime?);
+            fechaInicioFutura = null;
 
             DataTable tarifasFuturas;
             string fechaInicioMinima;
@@ -448,7 +448,7 @@ namespace FENREVIA.Ofertas.Negocio.API
                 }
                 else
                 {
-                    fechaInicioFutura = default(DateTime?);
+                    fechaInicioFutura = null;
                 }
             }
 

@@ -28,7 +28,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         internal List<Criterio> SeleccionarCriteriosPendientes(short idCalculo)
         {
             var listCriteriosAnadidos = contextoOferta.Calculo_Criterio.Where(c => c.IdCalculo == idCalculo).Select(c => c.IdCriterio).ToList();
-            listCriteriosAnadidos.Add(1);
+            listCriteriosAnadidos.Add((short)Criterios.ValoresCalculo);
 
             return contextoOferta.Criterios
                 .Where(c => !listCriteriosAnadidos.Contains(c.IdCriterio))
@@ -229,21 +229,21 @@ namespace FENREVIA.Ofertas.Negocio.Datos
                     .Where(v => v.IdCalculo == config.Calculo.IdCalculo && v.IdAplicacion == idAplicacion)
                     .ToList();
 
-                if (config.ContieneCriterio(4))
+                if (config.ContieneCriterio((short)Criterios.AjusteEscaladoKg))
                 {
                     config.ValoresAjusteEscaladoKg = contextoOferta.Calculo_EscaladoKg
                         .Where(a => a.IdCalculo == config.Calculo.IdCalculo && a.IdAplicacion == idAplicacion)
                         .ToList();
                 }
 
-                if (config.ContieneCriterio(5))
+                if (config.ContieneCriterio((short)Criterios.Area))
                 {
                     config.ValoresAreas = contextoOferta.Calculo_Area
                         .Where(a => a.IdCalculo == config.Calculo.IdCalculo && a.IdArea == idArea)
                         .ToList();
                 }
 
-                if (config.ContieneCriterio(2))
+                if (config.ContieneCriterio((short)Criterios.Polimero))
                 {
                     config.ValoresPolimeros = contextoOferta.Calculo_Polimero
                         .Where(f => f.IdCalculo == config.Calculo.IdCalculo && f.IdPolimero == idPolimero)

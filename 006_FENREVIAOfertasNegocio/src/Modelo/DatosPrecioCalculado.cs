@@ -88,9 +88,9 @@ namespace FENREVIA.Ofertas.Negocio.Modelo
             // Only types 1 and 2 are readable; any other id, including cost, returns null.
             switch (idTipoPrecio)
             {
-                case 1:
+                case (short)Precios.Minimo:
                     return ObtenerPrecio(Minimo, idEscaladoKg);
-                case 2:
+                case (short)Precios.Recomendado:
                     return ObtenerPrecio(Recomendado, idEscaladoKg);
                 default:
                     return null;
@@ -115,12 +115,12 @@ namespace FENREVIA.Ofertas.Negocio.Modelo
         {
             // An id other than 1 or 2 is silently ignored, so costs cannot be changed through this
             // overload.
-            if (idTipoPrecio == 2)
+            if (idTipoPrecio == (short)Precios.Recomendado)
             {
                 AsignarPrecioRecomendado(escaladoKg, valor);
             }
 
-            if (idTipoPrecio == 1)
+            if (idTipoPrecio == (short)Precios.Minimo)
             {
                 AsignarPrecioMinimo(escaladoKg, valor);
             }
