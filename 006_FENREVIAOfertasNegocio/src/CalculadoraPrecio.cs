@@ -262,8 +262,7 @@ namespace FENREVIA.Ofertas.Negocio
       private decimal? CalcularValorAjusteKg(ParametrosCalculoPrecio parametros, DatosPrecioCalculado precios, short escaladoAnterior, short idTipoPrecio, Calculo_EscaladoKg valorAjuste)
       {
          int percent = 100;
-         decimal? precio = null;
-         precio = precios.ObtenerPrecio(escaladoAnterior, idTipoPrecio);
+         decimal? precio = precios.ObtenerPrecio(escaladoAnterior, idTipoPrecio);
 
          if (valorAjuste != null && precio != null)
          {

@@ -77,9 +77,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (RepositorioManager rm = new RepositorioManager(new OfertasEntities()))
             {
-                Calculo calculo = new Calculo();
-                calculo = rm.Calculos.ObtenerCalculoNegocio(idNegocio);
-                return calculo;
+                return rm.Calculos.ObtenerCalculoNegocio(idNegocio);
             }
         }
 
@@ -193,8 +191,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (RepositorioManager rm = new RepositorioManager(new OfertasEntities()))
             {
-                List<EscaladoKg> escalos = rm.EscaladosKg.Seleccionar(e => !e.EsArticuloPulverizado).ToList();
-                return escalos;
+                return rm.EscaladosKg.Seleccionar(e => !e.EsArticuloPulverizado).ToList();
             }
         }
 
@@ -417,8 +414,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (RepositorioManager rm = new RepositorioManager(new OfertasEntities()))
             {
-                DataTable dt = rm.Calculos.ObtenerHistoricoPreciosCliente (idArticulo , idCliente , moneda );
-                return dt;
+                return rm.Calculos.ObtenerHistoricoPreciosCliente (idArticulo , idCliente , moneda );
             }
         }
 
@@ -426,8 +422,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (RepositorioManager rm = new RepositorioManager(new OfertasEntities()))
             {
-                DataTable dt = rm.Calculos.ObtenerHistoricoPreciosOtrosCliente(idArticulo, idCliente, moneda);
-                return dt;
+                return rm.Calculos.ObtenerHistoricoPreciosOtrosCliente(idArticulo, idCliente, moneda);
             }
         }
 
@@ -616,7 +611,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         /// <returns></returns>
         public DatosPrecioCalculado CalcularPrecios(ParametrosCalculoPrecio parametros, decimal costeMaterial, string warningsCosteMaterial)
         {
-            Dictionary<short, decimal> tarifaCatalogo = new Dictionary<short, decimal>();
+            Dictionary<short, decimal> tarifaCatalogo;
 
             using (RepositorioManager rm = new RepositorioManager(new OfertasEntities()))
             {
@@ -625,16 +620,14 @@ namespace FENREVIA.Ofertas.Negocio.API
 
             using (RepositorioManager rm = new RepositorioManager(new OfertasEntities()))
             {
-                ConfiguracionCalculo cfgCalculo = null;
-                cfgCalculo = rm.Calculos.ObtenerConfiguracionCalculo(parametros.IdNegocio, parametros.IdAplicacion, parametros.IdArea, parametros.IdPolimero);
+                ConfiguracionCalculo cfgCalculo = rm.Calculos.ObtenerConfiguracionCalculo(parametros.IdNegocio, parametros.IdAplicacion, parametros.IdArea, parametros.IdPolimero);
                 // With no configuration matching business, application, area and polymer, no price
                 // can be worked out. An exception is thrown instead of returning empty prices.
                 if (cfgCalculo == null)
                     throw new ApplicationException("No hay configuración de cálculo");
 
                 CalculadoraPrecio calc = new CalculadoraPrecio();
-                DatosPrecioCalculado precios = calc.CalcularPrecios(parametros, costeMaterial, warningsCosteMaterial, tarifaCatalogo, cfgCalculo);
-                return precios;
+                return calc.CalcularPrecios(parametros, costeMaterial, warningsCosteMaterial, tarifaCatalogo, cfgCalculo);
             }
         }
     }

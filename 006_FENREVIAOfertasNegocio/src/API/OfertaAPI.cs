@@ -79,8 +79,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (var uow = new RepositorioManager(new OfertasEntities()))
             {
-                var listOfertas = uow.Ofertas.Seleccionar(o => true);
-                return listOfertas;
+                return uow.Ofertas.Seleccionar(o => true);
             }
         }
 
@@ -88,8 +87,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (var uow = new RepositorioManager(new OfertasEntities()))
             {
-                var listFormasPago = uow.FormasPago.Seleccionar(f => f.Idioma == Idiomas.Castellano);
-                return listFormasPago;
+                return uow.FormasPago.Seleccionar(f => f.Idioma == Idiomas.Castellano);
             }
         }
 
@@ -99,8 +97,7 @@ namespace FENREVIA.Ofertas.Negocio.API
             {
                 // Returns the offer together with every version archived from it, newest version
                 // first.
-                var listOfertas = uow.Ofertas.Seleccionar(o => o.IdOferta == idOferta || o.IdOfertaOrigen == idOferta).OrderByDescending(o => o.NumeroVersion);
-                return listOfertas;
+                return uow.Ofertas.Seleccionar(o => o.IdOferta == idOferta || o.IdOfertaOrigen == idOferta).OrderByDescending(o => o.NumeroVersion);
             }
         }
 
@@ -108,8 +105,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (var uow = new RepositorioManager(new OfertasEntities()))
             {
-                var listCondicionesEntrega = uow.CondicionesEntrega.Seleccionar(c => c.Idioma == Idiomas.Castellano);
-                return listCondicionesEntrega;
+                return uow.CondicionesEntrega.Seleccionar(c => c.Idioma == Idiomas.Castellano);
             }
         }
 
@@ -117,8 +113,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (var uow = new RepositorioManager(new OfertasEntities()))
             {
-                var oferta = uow.Ofertas.SeleccionarIncluye(o => o.IdOferta == idOferta, o => o.Negocio).FirstOrDefault();
-                return oferta;
+                return uow.Ofertas.SeleccionarIncluye(o => o.IdOferta == idOferta, o => o.Negocio).FirstOrDefault();
             }
         }
 
@@ -126,8 +121,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (var uow = new RepositorioManager(new OfertasEntities()))
             {
-                var ofertas = uow.Ofertas.FiltrarOfertas(negocio, fechaDesde, fechaHasta, descripcion, representante, cliente, asistente, articulo, ofertasImpresas, ofertasHistoricas).ToList();
-                return ofertas;
+                return uow.Ofertas.FiltrarOfertas(negocio, fechaDesde, fechaHasta, descripcion, representante, cliente, asistente, articulo, ofertasImpresas, ofertasHistoricas).ToList();
             }
         }
 
@@ -248,8 +242,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (var uow = new RepositorioManager(new OfertasEntities()))
             {
-                var lineas = uow.Ofertas.SeleccionarLineas(ol => ol.IdOferta == idOferta);
-                return lineas;
+                return uow.Ofertas.SeleccionarLineas(ol => ol.IdOferta == idOferta);
             }
         }
 
@@ -279,9 +272,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (var uow = new RepositorioManager(new OfertasEntities()))
             {
-                var linea = uow.Ofertas.ObtenerLinea(idOfertaLinea);
-
-                return linea;
+                return uow.Ofertas.ObtenerLinea(idOfertaLinea);
             }         
         }
 
@@ -463,24 +454,20 @@ namespace FENREVIA.Ofertas.Negocio.API
 
             var clientes = clientAPI.SeleccionarClientesGrupo(grupo);
 
-            var clientesExcluidos = new List<string>();
+            List<string> clientesExcluidos;
 
             using (var uow = new RepositorioManager(new OfertasEntities()))
             {
                 clientesExcluidos = uow.OfertaClienteExcluidos.Seleccionar(c => c.IdOferta == idOferta).Select(c => c.IdCliente).ToList();
             }
 
-            var res = clientes.Select(c => new OfertaClienteGrupo()
+            return clientes.Select(c => new OfertaClienteGrupo()
             {
                 IdCliente = c.IdCliente,
                 Nombre = c.Nombre,
                 EstaExcluidoOferta = clientesExcluidos.Contains(c.IdCliente)
-                    ? true
-                    : false
             })
             .ToList();
-
-            return res;
         }
 
         /// <summary>
@@ -527,14 +514,14 @@ namespace FENREVIA.Ofertas.Negocio.API
             //Enviar Notificación con pdf generado adjunto
             var notificador = new NotificadorOferta();
 
-            var oferta = new OfertaImprimirMensajeConstructor(ofertaInforme, documentosAdjuntos);
+            var mensaje = new OfertaImprimirMensajeConstructor(ofertaInforme, documentosAdjuntos);
 
             using (MailMessage email = EmailExtensions.CrearMensajeEmail(
                 destinatarios,
                 null,
                 null,
-                oferta.ObtenerTitulo(),
-                oferta.ObtenerMensaje(), documentosAdjuntos))
+                mensaje.ObtenerTitulo(),
+                mensaje.ObtenerMensaje(), documentosAdjuntos))
             {
                 var canal = new CanalNotificacionEmailServer(email, Aplicaciones.Ofertas);
                 notificador.Notificar(canal);
@@ -650,8 +637,7 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             using (var uow = new RepositorioManager(new OfertasEntities()))
             {
-                var lineasConCambios = uow.Ofertas.SeleccionarLineasCambiosVersionAnterior(idOferta);
-                return lineasConCambios;
+                return uow.Ofertas.SeleccionarLineasCambiosVersionAnterior(idOferta);
             }
         }   
         
@@ -708,7 +694,7 @@ namespace FENREVIA.Ofertas.Negocio.API
 
         public List<Aplicacion> ObtenerAplicacionesCompatibles(short idNegocio, string idProceso)
         {
-            List<Aplicacion> aux = new List<Aplicacion>();
+            List<Aplicacion> aplicaciones = new List<Aplicacion>();
 
             using (var uow = new RepositorioManager(new OfertasEntities())) 
             {
@@ -721,14 +707,14 @@ namespace FENREVIA.Ofertas.Negocio.API
                 {
                     var listIdCompatibles = aplicacion.AplicacionCompatibles.Select(c => c.IdAplicacionCompatible).ToList();
 
-                    aux.Add(aplicacion);
+                    aplicaciones.Add(aplicacion);
 
                     var compatibles = uow.Aplicaciones.Seleccionar(a => a.IdNegocio == idNegocio && listIdCompatibles.Contains(a.IdAplicacion)).OrderBy(a => a.Descripcion).ToList();
 
-                    aux.AddRange(compatibles);
+                    aplicaciones.AddRange(compatibles);
                 }
 
-                return aux;
+                return aplicaciones;
             }
         }
 

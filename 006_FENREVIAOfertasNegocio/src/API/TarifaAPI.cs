@@ -490,11 +490,11 @@ namespace FENREVIA.Ofertas.Negocio.API
         {
             NotificadorOferta notificador = new NotificadorOferta();
 
-            IncrementoPrecioImprimirMensajeConstructor ofertaMensaje =
+            IncrementoPrecioImprimirMensajeConstructor mensaje =
                 new IncrementoPrecioImprimirMensajeConstructor(cliente, documentosAdjuntos);
 
             using (MailMessage notificacion = EmailExtensions.CrearMensajeEmail(
-                destinatarios, null, null, ofertaMensaje.ObtenerTitulo(), ofertaMensaje.ObtenerMensaje(), documentosAdjuntos))
+                destinatarios, null, null, mensaje.ObtenerTitulo(), mensaje.ObtenerMensaje(), documentosAdjuntos))
             {
                 CanalNotificacionEmailServer canal = new CanalNotificacionEmailServer(
                     notificacion, Aplicaciones.Ofertas);

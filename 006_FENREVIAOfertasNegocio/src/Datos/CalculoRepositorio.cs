@@ -199,12 +199,10 @@ namespace FENREVIA.Ofertas.Negocio.Datos
         /// </summary>
         public Calculo ObtenerCalculoNegocio(short idNegocio)
         {
-            var calculo = contextoOferta.Calculos
+            return contextoOferta.Calculos
                 .Include(c => c.Criterios)
                 .Where(c => c.IdNegocio == idNegocio)
                 .FirstOrDefault();
-
-            return calculo;
         }
 
         /// <summary>
@@ -268,8 +266,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
             using (NpgsqlConnection cnn = new NpgsqlConnection(Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand dbCommand = cnn.CreateCommand();
-                string sSql = "SP_InterfaseM3_PrecioCatalogo";
-                dbCommand.CommandText = sSql;
+                dbCommand.CommandText = "SP_InterfaseM3_PrecioCatalogo";
                 dbCommand.CommandTimeout = 60000;
                 dbCommand.CommandType = CommandType.StoredProcedure;
 
@@ -307,8 +304,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
             using (NpgsqlConnection cnn = new NpgsqlConnection(Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand dbCommand = cnn.CreateCommand();
-                string sSql = "SP_InterfaseM3_ObtenerPreciosCliente";
-                dbCommand.CommandText = sSql;
+                dbCommand.CommandText = "SP_InterfaseM3_ObtenerPreciosCliente";
                 dbCommand.CommandTimeout = 60000;
                 dbCommand.CommandType = CommandType.StoredProcedure;
 
@@ -332,8 +328,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
             using (NpgsqlConnection cnn = new NpgsqlConnection(Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand dbCommand = cnn.CreateCommand();
-                string sSql = "SP_InterfaseM3_ObtenerPreciosOtrosClientes";
-                dbCommand.CommandText = sSql;
+                dbCommand.CommandText = "SP_InterfaseM3_ObtenerPreciosOtrosClientes";
                 dbCommand.CommandTimeout = 60000;
                 dbCommand.CommandType = CommandType.StoredProcedure;
 

@@ -362,7 +362,7 @@ namespace FENREVIA.Ofertas.Negocio.Datos
 
         internal bool ValidarFechasVigencia(DateTime fechaInicio, DateTime fechaFin, string idCliente, string moneda, bool esSPOT)
         {
-            bool resultado = false;
+            bool existeConflicto = false;
             using (NpgsqlConnection connection = new NpgsqlConnection(this.Contexto.Database.Connection.ConnectionString))
             {
                 NpgsqlCommand command = connection.CreateCommand();
@@ -380,16 +380,15 @@ namespace FENREVIA.Ofertas.Negocio.Datos
                 NpgsqlDataReader reader = command.ExecuteReader();
                 if (reader.Read())
                 {
-                    resultado = true;
+                    existeConflicto = true;
                 }
 
                 reader.Close();
             }
 
             // The procedure returns rows only when a clashing validity period exists, so any row
-            // read means the dates are invalid. The result is inverted: true means no overlap was
-            // found.
-            return !resultado;
+            // read means the dates are invalid: true means no overlap was found.
+            return !existeConflicto;
         }
 
         public override void Modificar(Oferta entity)

@@ -142,9 +142,8 @@ namespace FENREVIA.Ofertas.Negocio.Modelo
                     // Tiers with no price stay absent instead of being created as zero.
                     if (precio != null)
                     {
-                        var valorPrecio = precio;
                         var incremento = precio * porcentajeIncremento / cien;
-                        precio = valorPrecio + incremento;
+                        precio = precio + incremento;
 
                         AsignarPrecio(escalado, precio, idTipoPrecio);
                     }                    

@@ -197,7 +197,7 @@ namespace FENREVIA.Ofertas.Negocio.Modelo
                 {
                     // Tiers at or below the quantity, largest first, so 300 kg tries 200, then 100
                     // and so on, and uses the first one priced on this line.
-                    List<short> lista = Ofertas.Negocio.ListaEscaladosKg.EscaladosKgPulverizados.Where(e => (decimal)e <= CantidadEstimada).OrderByDescending(e => e).ToList();
+                    List<short> lista = Ofertas.Negocio.ListaEscaladosKg.EscaladosKgPulverizados.Where(e => e <= CantidadEstimada).OrderByDescending(e => e).ToList();
                     foreach (short idEscaladoKg in lista)
                     {
                         OfertaLineaPrecio o = OfertaLineaPrecios.Where(p => p.IdEscaladoKg == idEscaladoKg).FirstOrDefault();
