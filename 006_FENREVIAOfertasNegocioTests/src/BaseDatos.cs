@@ -13,7 +13,7 @@ namespace FENREVIA.Ofertas.Negocio.Tests
 {
     /// <summary>
     /// Tests that put their own rows into the offers database (sql/ofertas.sql, loaded by .ci/run). Their rows use
-    /// businesses and polymers from 32001 (32401 for issue 10's tests) and codes holding "T06" or "T16" (customers
+    /// businesses and polymers from 32001 (32401 in the T16 tests) and codes holding "T06" or "T16" (customers
     /// T06..., articles 6T06...), and are removed before and after each test.
     /// </summary>
     public abstract class PruebaBaseDatos

@@ -11,7 +11,7 @@ using Oferta = FENREVIA.Ofertas.Negocio.Modelo.Oferta;
 namespace FENREVIA.Ofertas.Negocio.Tests
 {
     /// <summary>
-    /// Offers kept through OfertaAPI (issue 10): business 32401 'T16'; customers T16C1 and T16C2 of group T16G (T16C3
+    /// Offers kept through OfertaAPI: business 32401 'T16'; customers T16C1 and T16C2 of group T16G (T16C3
     /// of the group is withdrawn), representatives T16R1 and T16R2; articles 6T16....
     /// </summary>
     [TestClass]

@@ -8,7 +8,7 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 namespace FENREVIA.Ofertas.Negocio.Tests
 {
     /// <summary>
-    /// The pricing configuration of a business through CalculoAPI (issue 10): business 32401 'T16', its calculation,
+    /// The pricing configuration of a business through CalculoAPI: business 32401 'T16', its calculation,
     /// criteria, cost bands, applications and value grids.
     /// </summary>
     [TestClass]

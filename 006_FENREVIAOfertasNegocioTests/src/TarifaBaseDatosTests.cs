@@ -12,7 +12,7 @@ using Microsoft.VisualStudio.TestTools.UnitTesting;
 namespace FENREVIA.Ofertas.Negocio.Tests
 {
     /// <summary>
-    /// Tariffs of the ERP through TarifaAPI, the price history of CalculoAPI and the small APIs (issue 10): customers
+    /// Tariffs of the ERP through TarifaAPI, the price history of CalculoAPI and the small APIs: customers
     /// T16C1 (group T16G, representative T16R1, assistant T16A1) and T16C2, articles 6T16....
     /// </summary>
     [TestClass]
