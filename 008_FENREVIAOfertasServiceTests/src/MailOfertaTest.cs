@@ -1,4 +1,5 @@
 using FENREVIA.Ofertas.Services.Models;
+using FENREVIA.Shared.Negocio.Dominio;
 using FENREVIA.Shared.Negocio.Modelo;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 using System;
@@ -37,7 +38,7 @@ namespace FENREVIA.Ofertas.Service.Tests
 
             // The message is stored and sent in the background.
             MensajeEMail mensaje = null;
-            for (int i = 0; i < 60 && (mensaje == null || mensaje.Estado != 1); i++)
+            for (int i = 0; i < 60 && (mensaje == null || mensaje.Estado != (short)EstadosEnvioEmail.Enviado); i++)
             {
                 Thread.Sleep(1000);
                 using (var db = new FENREVIASharedEntities())
@@ -46,7 +47,7 @@ namespace FENREVIA.Ofertas.Service.Tests
                 }
             }
             Assert.IsNotNull(mensaje, "stored message");
-            Assert.AreEqual((short)1, mensaje.Estado, mensaje.Error);
+            Assert.AreEqual((short)EstadosEnvioEmail.Enviado, mensaje.Estado, mensaje.Error);
             Assert.IsNotNull(mensaje.FechaEnvio);
             var pdf = Encoding.GetEncoding("ISO-8859-1").GetString(mensaje.Adjuntos.Single().Datos);
             StringAssert.StartsWith(pdf, "%PDF");
