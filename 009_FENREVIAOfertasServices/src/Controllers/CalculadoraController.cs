@@ -19,8 +19,6 @@ namespace FENREVIA.Ofertas.Services.Controllers
         [HttpPost]
         public IHttpActionResult Calcular([FromBody]ParametrosCalculo parametros)
         {
-            List<KeyValuePair<short, decimal>> precioEscaladosKG = null;
-
             try
             {
                 var wsParametrosPrecio = new ParametrosCalculoPrecio();
@@ -48,9 +46,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
 
                 if (datosCalculado != null)
                 {
-                    precioEscaladosKG = datosCalculado.Recomendado.OrderBy(p => p.Key).ToList();
-
-                    return Ok(precioEscaladosKG);
+                    return Ok(datosCalculado.Recomendado.OrderBy(p => p.Key).ToList());
                 }
                 else
                 {
@@ -71,18 +67,18 @@ namespace FENREVIA.Ofertas.Services.Controllers
         {
             try
             {
-                NegocioAPI apiOferta = new NegocioAPI();
+                NegocioAPI apiNegocio = new NegocioAPI();
 
-                var listaNegocios = apiOferta.ObtenerNegocios();
+                var listaNegocios = apiNegocio.ObtenerNegocios();
                 if (listaNegocios != null)
                 {
                     var lstWsNegocios = new List<Models.Negocio>();
                     foreach (var negocio in listaNegocios)
                     {
-                        var wsNegocios = new Models.Negocio();
-                        wsNegocios.IdNegocio = negocio.IdNegocio;
-                        wsNegocios.Descripcion = negocio.Descripcion;
-                        lstWsNegocios.Add(wsNegocios);
+                        var wsNegocio = new Models.Negocio();
+                        wsNegocio.IdNegocio = negocio.IdNegocio;
+                        wsNegocio.Descripcion = negocio.Descripcion;
+                        lstWsNegocios.Add(wsNegocio);
                     }
                     return Ok(lstWsNegocios);
                 }
@@ -116,10 +112,10 @@ namespace FENREVIA.Ofertas.Services.Controllers
                     var lstWsPolimeros = new List<Polimero>();
                     foreach (var polimero in listaPolimeros)
                     {
-                        var wsPolimeros = new Polimero();
-                        wsPolimeros.IdPolimero = polimero.IdPolimero;
-                        wsPolimeros.Descripcion = polimero.Descripcion;
-                        lstWsPolimeros.Add(wsPolimeros);
+                        var wsPolimero = new Polimero();
+                        wsPolimero.IdPolimero = polimero.IdPolimero;
+                        wsPolimero.Descripcion = polimero.Descripcion;
+                        lstWsPolimeros.Add(wsPolimero);
                     }
                     return Ok(lstWsPolimeros);
                 }
@@ -137,7 +133,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
 
         [Route("Aplicaciones/{idNegocio}")]
         [HttpGet]
-        public IHttpActionResult CargarAplicacinoes(short idNegocio)
+        public IHttpActionResult CargarAplicaciones(short idNegocio)
         {
             try
             {
@@ -148,11 +144,11 @@ namespace FENREVIA.Ofertas.Services.Controllers
                     var lstWsAplicaciones = new List<Aplicacion>();
                     foreach (var aplicacion in listaAplicacion)
                     {
-                        var wsAplicaciones = new Aplicacion();
-                        wsAplicaciones.IdAplicacion = aplicacion.IdAplicacion;
-                        wsAplicaciones.IdNegocio = aplicacion.IdNegocio;
-                        wsAplicaciones.Descripcion = aplicacion.Descripcion;
-                        lstWsAplicaciones.Add(wsAplicaciones);
+                        var wsAplicacion = new Aplicacion();
+                        wsAplicacion.IdAplicacion = aplicacion.IdAplicacion;
+                        wsAplicacion.IdNegocio = aplicacion.IdNegocio;
+                        wsAplicacion.Descripcion = aplicacion.Descripcion;
+                        lstWsAplicaciones.Add(wsAplicacion);
                     }
                     return Ok(lstWsAplicaciones);
                 }

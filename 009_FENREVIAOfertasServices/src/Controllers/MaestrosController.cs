@@ -40,7 +40,7 @@ namespace FENREVIA.Ofertas.Services.Controllers
 
         [Route("Clientes")]
         [HttpGet]
-        public IHttpActionResult CargarNegocios()
+        public IHttpActionResult CargarClientes()
         {
             try
             {

@@ -45,12 +45,12 @@ namespace FENREVIA.Ofertas.Services.Controllers
 
             try
             {
-                var ofertasCliente = apiOferta.SeleccionarLineasOfertaWeb(idOferta);
-                if (ofertasCliente == null)
+                var lineasOferta = apiOferta.SeleccionarLineasOfertaWeb(idOferta);
+                if (lineasOferta == null)
                 {
                     return NotFound();
                 }
-                return Ok(ofertasCliente);
+                return Ok(lineasOferta);
             }
             catch (Exception ex)
             {

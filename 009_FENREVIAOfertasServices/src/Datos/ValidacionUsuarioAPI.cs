@@ -7,17 +7,17 @@ namespace FENREVIA.Ofertas.Services.Datos
     {
         public string CheckCredentials(string userName, string password)
         {
-            string _path = userName + "@corp.example";
+            string usuarioDominio = userName + "@corp.example";
 
             try
             {
                 using (PrincipalContext principalContext = new PrincipalContext(ContextType.Domain, "corp.example"))
                 {
-                    if (principalContext.ValidateCredentials(_path, password))
+                    if (principalContext.ValidateCredentials(usuarioDominio, password))
                     {
                         using (UserPrincipal user = UserPrincipal.FindByIdentity(principalContext, userName))
                         {
-                            return user.DisplayName.ToString();
+                            return user.DisplayName;
                         }
                     }
                     return null;
