@@ -26,7 +26,7 @@ namespace FENREVIA.Stubs.ServiceHost
             }
             var puerto = int.Parse(args[0]);
             var raiz = Path.GetFullPath(args.Length > 1 ? args[1]
-                : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../009_FENREVIAOfertasServices"));
+                : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../FENREVIA.Ofertas.Services"));
             var rutaVirtual = args.Length > 2 ? args[2] : "/OfertasServices";
 
             // ASP.NET loads the host type in the application's domain, from the application's bin.
