@@ -129,7 +129,6 @@ namespace FENREVIA.Shared.Negocio.API
             {
                 var list = repo.Articulos.Seleccionar(a => a.IdArticulo.Contains(filtro) || a.Nombre.Contains(filtro) || a.Descripcion.Contains(filtro));
                 // Only a single, unambiguous match is returned. Zero or several matches give null.
-                // Count and First each run the query.
                 if (list.Count() == 1)
                 {
                     return list.First();
@@ -190,8 +189,6 @@ namespace FENREVIA.Shared.Negocio.API
         {
             using (var repo = new RepositorioManager(new FENREVIASharedEntities()))
             {
-                // This is returned without ToList while the repository is disposed on return.
-                // Enumeration happens after disposal unless Seleccionar already builds the list.
                 return repo.GruposProducto.Seleccionar(g => g.GrupoProducto.Contains(filtro) || g.Descripcion.Contains(filtro));
             }
         }
@@ -219,7 +216,6 @@ namespace FENREVIA.Shared.Negocio.API
         {
             using (var repo = new RepositorioManager(new FENREVIASharedEntities()))
             {
-                // This is returned without ToList, the same as SeleccionarGrupoProducto.
                 return repo.GruposTecnologicos.Seleccionar(g => g.GrupoTecnologico.Contains(filtro) || g.Descripcion.Contains(filtro));
             }
         }
@@ -227,14 +223,13 @@ namespace FENREVIA.Shared.Negocio.API
         /// <summary>
         /// Obtiene el grupo tecnológico
         /// </summary>
-        /// <param name="filtro">Grupo tecnológico</param>
+        /// <param name="grupoTecnologico">Grupo tecnológico</param>
         /// <returns>Datos del grupo tecnológico</returns>
-        public vw_GrupoTecnologico ObtenerGrupoTecnologico(string filtro)
+        public vw_GrupoTecnologico ObtenerGrupoTecnologico(string grupoTecnologico)
         {
             using (var repo = new RepositorioManager(new FENREVIASharedEntities()))
             {
-                // Despite its name, filtro is compared exactly here, not as a substring.
-                return repo.GruposTecnologicos.Seleccionar(g => g.GrupoTecnologico == filtro).FirstOrDefault();
+                return repo.GruposTecnologicos.Seleccionar(g => g.GrupoTecnologico == grupoTecnologico).FirstOrDefault();
             }
         }
     }

@@ -49,7 +49,6 @@ namespace FENREVIA.Shared.Negocio.API
 
                 list = AplicarFiltroComun(list, verGrupoClientes, verClientes, asistentesPermitidas);
 
-                // Count and First each enumerate the sequence, so the query runs twice.
                 if (list.Count() == 1)
                 {
                     return list.First();
@@ -65,8 +64,7 @@ namespace FENREVIA.Shared.Negocio.API
         {
             using (var manager = new RepositorioManager(new FENREVIASharedEntities()))
             {
-                List<Cliente> list = manager.Clientes.Seleccionar(c => c.Grupo == grupo && c.Estado < 90).ToList();
-                return list;
+                return manager.Clientes.Seleccionar(c => c.Grupo == grupo && c.Estado < 90).ToList();
             }
         }
 

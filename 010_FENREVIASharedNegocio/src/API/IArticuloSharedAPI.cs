@@ -24,7 +24,7 @@ namespace FENREVIA.Shared.Negocio.API
 		IEnumerable<ArticuloLote> SeleccionarLotesM3(string idArticulo, string lote);
 		ArticuloLote ObtenerLoteM3(string idArticulo, string lote);
 		IEnumerable<vw_GrupoProducto> SeleccionarGrupoProducto(string filtro);
-		vw_GrupoProducto ObtenerGrupoArticulo(string filtro);
+		vw_GrupoProducto ObtenerGrupoArticulo(string grupoProducto);
 		string NombreComercial(string codigoArticulo, string grupoTecnologico, string grupoProducto, string descripcionArticulo);
         string NombreComercial(string codigoArticulo, string grupoTecnologico, string subgrupoTecnologico, string grupoProducto, string descripcionArticulo);
 		string CodigoArticuloInterno(string idArticulo);

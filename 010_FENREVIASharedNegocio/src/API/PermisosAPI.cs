@@ -19,7 +19,7 @@ namespace FENREVIA.Shared.Negocio.API
 			// and policies, so the calculator works on loaded data after this query.
 			using (var repo = new RepositorioManager(new FENREVIASharedEntities()))
 			{
-				Usuario Usuario = repo.Usuarios.SeleccionarIncluye(
+				Usuario usuario = repo.Usuarios.SeleccionarIncluye(
 					u => u.NombreUsuario == nombreUsuario,
 					i => i.Permisos.Plantas,
 					i => i.Permisos.Asistentes,
@@ -29,8 +29,7 @@ namespace FENREVIA.Shared.Negocio.API
 					).SingleOrDefault();
 
 				CalculadoraPermisos calculadora = new CalculadoraPermisos();
-				PermisosAccesoInfo Permisos = calculadora.CalcularPermisos(Usuario);
-				return Permisos;
+				return calculadora.CalcularPermisos(usuario);
 			}
 		}
 
@@ -42,13 +41,13 @@ namespace FENREVIA.Shared.Negocio.API
 		{
 			using (var repo = new RepositorioManager(new FENREVIASharedEntities()))
 			{
-				Usuario Usuario = repo.Usuarios.Seleccionar(u => u.NombreUsuario == nombreUsuario &&
+				Usuario usuario = repo.Usuarios.Seleccionar(u => u.NombreUsuario == nombreUsuario &&
 																	((u.Roles.Any() && u.Roles.All(r => r.EsAdministrador)) ||
 																		u.Roles.SelectMany(r => r.PoliticasSeguridad)
 																			.Select(p => p.Nombre).Contains(politica))).SingleOrDefault();
 
 				// An unknown user and a user without the policy both return false.
-				return Usuario != null;
+				return usuario != null;
 			}
 		}
 

@@ -32,8 +32,7 @@ namespace FENREVIA.Shared.Negocio.API
 		{
 			using (var repo = new RepositorioManager(new FENREVIASharedEntities()))
 			{
-				// Contains on a local list becomes an IN filter over plant codes in the database
-				// query.
+				// Filtering by the permitted codes happens in memory, ordered by code.
 				return repo.Plantas.SeleccionarTodos().Where(p => plantasPermitidas.Contains(p.CodigoPlanta)).OrderBy(c => c.CodigoPlanta).ToList();
 			}
 		}

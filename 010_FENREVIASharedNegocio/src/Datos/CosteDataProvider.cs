@@ -18,7 +18,7 @@ namespace FENREVIA.Shared.Negocio.Datos
         private const string TipoCosteDefault = "4";
         private const string EstructuraDefault = "FAB";
 
-        #region Medotos Públicos
+        #region Métodos Públicos
         /// <summary>
         /// Devuelve el coste de un artículo con lo valores por defecto, considerado la fecha actual como base
         /// </summary>
@@ -79,12 +79,11 @@ namespace FENREVIA.Shared.Negocio.Datos
                         conn.Open();
                         // Only the first column of the first row is read; with no row or a null
                         // value the cost is 0.
-                        using (NpgsqlDataReader sqlDataReader = command.ExecuteReader())
+                        using (NpgsqlDataReader reader = command.ExecuteReader())
                         {
-                            if (sqlDataReader.Read())
+                            if (reader.Read())
                             {
-                                decimal? value = sqlDataReader[0].GetNullableDecimal();
-                                coste = value.HasValue ? value.GetValueOrDefault() : 0.0M;
+                                coste = reader[0].GetNullableDecimal() ?? 0.0M;
                             }
                         }
                         // Output parameters are only filled once the reader is closed, so this

@@ -14,13 +14,10 @@ namespace FENREVIA.Shared.Negocio.Datos
         /// </summary>
         public decimal? ObtenerProduccionKgH(string idArticulo, string grupoTecnologico, string idMaquina, string centroTrabajo, bool esLimpieza)
         {
-            // The initial 0 is always overwritten by the query result.
-            decimal? resultado = 0;
             using (var context = new FENREVIASharedEntities())
             {
-                resultado = context.SP_Obtener_ProduccionKgh(idArticulo, grupoTecnologico, idMaquina, centroTrabajo, esLimpieza).FirstOrDefault();
+                return context.SP_Obtener_ProduccionKgh(idArticulo, grupoTecnologico, idMaquina, centroTrabajo, esLimpieza).FirstOrDefault();
             }
-            return resultado;
         }
     }
 }

@@ -57,26 +57,26 @@ namespace FENREVIA.Shared.Negocio.Datos
 
                     conn.Open();
 
-                    using (var sqlDataReader = command.ExecuteReader())
+                    using (var reader = command.ExecuteReader())
                     {
-                        if (sqlDataReader.Read())
+                        if (reader.Read())
                         {
                             // The ID is taken from the argument rather than the row; a DBNull in
                             // Kit makes Convert.ToBoolean throw.
                             resultado = new Articulo
                             {
                                 IdArticulo = codigoArticulo,
-                                Nombre = sqlDataReader["Nombre"].ToString(),
-                                Descripcion = sqlDataReader["Descripcion"].ToString(),
-                                Color = sqlDataReader["Color"].ToString(),
-                                TipoArticulo = sqlDataReader["TipoArticulo"].ToString(),
-                                GrupoProducto = sqlDataReader["GrupoProducto"].ToString(),
-                                GrupoArticulo = sqlDataReader["GrupoArticulo"].ToString(),
-                                GrupoTecnologico = sqlDataReader["GrupoTecnologico"].ToString(),
-                                Clasificacion = sqlDataReader["Clasificacion"].ToString(),
-                                TipoProducto = sqlDataReader["TipoProducto"].ToString(),
-                                Catalogo = sqlDataReader["Catalogo"].ToString(),
-                                KIT = Convert.ToBoolean(sqlDataReader["Kit"])
+                                Nombre = reader["Nombre"].ToString(),
+                                Descripcion = reader["Descripcion"].ToString(),
+                                Color = reader["Color"].ToString(),
+                                TipoArticulo = reader["TipoArticulo"].ToString(),
+                                GrupoProducto = reader["GrupoProducto"].ToString(),
+                                GrupoArticulo = reader["GrupoArticulo"].ToString(),
+                                GrupoTecnologico = reader["GrupoTecnologico"].ToString(),
+                                Clasificacion = reader["Clasificacion"].ToString(),
+                                TipoProducto = reader["TipoProducto"].ToString(),
+                                Catalogo = reader["Catalogo"].ToString(),
+                                KIT = Convert.ToBoolean(reader["Kit"])
                             };
                         }
                         return resultado;
@@ -113,26 +113,26 @@ namespace FENREVIA.Shared.Negocio.Datos
 
                     conn.Open();
 
-                    using (var sqlDataReader = command.ExecuteReader())
+                    using (var reader = command.ExecuteReader())
                     {
-                        while (sqlDataReader.Read())
+                        while (reader.Read())
                         {
                             // Each row is fully read here, so the list can be used after the
                             // connection closes.
                             Articulo art = new Articulo
                             {
-                                IdArticulo = sqlDataReader["IdArticulo"].ToString(),
-                                Nombre = sqlDataReader["Nombre"].ToString(),
-                                Descripcion = sqlDataReader["Descripcion"].ToString(),
-                                Color = sqlDataReader["Color"].ToString(),
-                                TipoArticulo = sqlDataReader["TipoArticulo"].ToString(),
-                                GrupoProducto = sqlDataReader["GrupoProducto"].ToString(),
-                                GrupoArticulo = sqlDataReader["GrupoArticulo"].ToString(),
-                                GrupoTecnologico = sqlDataReader["GrupoTecnologico"].ToString(),
-                                Clasificacion = sqlDataReader["Clasificacion"].ToString(),
-                                TipoProducto = sqlDataReader["TipoProducto"].ToString(),
-                                Catalogo = sqlDataReader["Catalogo"].ToString(),
-                                KIT = Convert.ToBoolean(sqlDataReader["Kit"])
+                                IdArticulo = reader["IdArticulo"].ToString(),
+                                Nombre = reader["Nombre"].ToString(),
+                                Descripcion = reader["Descripcion"].ToString(),
+                                Color = reader["Color"].ToString(),
+                                TipoArticulo = reader["TipoArticulo"].ToString(),
+                                GrupoProducto = reader["GrupoProducto"].ToString(),
+                                GrupoArticulo = reader["GrupoArticulo"].ToString(),
+                                GrupoTecnologico = reader["GrupoTecnologico"].ToString(),
+                                Clasificacion = reader["Clasificacion"].ToString(),
+                                TipoProducto = reader["TipoProducto"].ToString(),
+                                Catalogo = reader["Catalogo"].ToString(),
+                                KIT = Convert.ToBoolean(reader["Kit"])
                             };
                             resultado.Add(art);
                         }
@@ -169,23 +169,23 @@ namespace FENREVIA.Shared.Negocio.Datos
 
                     conn.Open();
 
-                    using (var sqlDataReader = command.ExecuteReader())
+                    using (var reader = command.ExecuteReader())
                     {
-                        if (sqlDataReader.Read())
+                        if (reader.Read())
                         {
                             // A DBNull in Linea makes Convert.ToInt32 throw.
                             resultado = new ArticuloLote
                             {
                                 IdArticulo = codigoArticulo,
                                 Lote = lote,
-                                Asignable = sqlDataReader["Asignable"].ToString(),
-                                Pedido = sqlDataReader["Pedido"].ToString(),
-                                Linea = Convert.ToInt32(sqlDataReader["Linea"]),
-                                Referencia1 = sqlDataReader["Referencia1"].ToString(),
-                                Referencia2 = sqlDataReader["Referencia2"].ToString(),
-                                Origen = sqlDataReader["Origen"].ToString(),
-                                ControlCalidad = sqlDataReader["ControlCalidad"].ToString(),
-                                Estado = sqlDataReader["Estado"].ToString()
+                                Asignable = reader["Asignable"].ToString(),
+                                Pedido = reader["Pedido"].ToString(),
+                                Linea = Convert.ToInt32(reader["Linea"]),
+                                Referencia1 = reader["Referencia1"].ToString(),
+                                Referencia2 = reader["Referencia2"].ToString(),
+                                Origen = reader["Origen"].ToString(),
+                                ControlCalidad = reader["ControlCalidad"].ToString(),
+                                Estado = reader["Estado"].ToString()
                             };
                         }
                         return resultado;
@@ -222,22 +222,22 @@ namespace FENREVIA.Shared.Negocio.Datos
 
                     conn.Open();
 
-                    using (var sqlDataReader = command.ExecuteReader())
+                    using (var reader = command.ExecuteReader())
                     {
-                        while (sqlDataReader.Read())
+                        while (reader.Read())
                         {
                             ArticuloLote art = new ArticuloLote
                             {
-                                IdArticulo = sqlDataReader["IdArticulo"].ToString(),
-                                Lote = sqlDataReader["Lote"].ToString(),
-                                Asignable = sqlDataReader["Asignable"].ToString(),
-                                Pedido = sqlDataReader["Pedido"].ToString(),
-                                Linea = Convert.ToInt32(sqlDataReader["Linea"]),
-                                Referencia1 = sqlDataReader["Referencia1"].ToString(),
-                                Referencia2 = sqlDataReader["Referencia2"].ToString(),
-                                Origen = sqlDataReader["Origen"].ToString(),
-                                ControlCalidad = sqlDataReader["ControlCalidad"].ToString(),
-                                Estado = sqlDataReader["Estado"].ToString()
+                                IdArticulo = reader["IdArticulo"].ToString(),
+                                Lote = reader["Lote"].ToString(),
+                                Asignable = reader["Asignable"].ToString(),
+                                Pedido = reader["Pedido"].ToString(),
+                                Linea = Convert.ToInt32(reader["Linea"]),
+                                Referencia1 = reader["Referencia1"].ToString(),
+                                Referencia2 = reader["Referencia2"].ToString(),
+                                Origen = reader["Origen"].ToString(),
+                                ControlCalidad = reader["ControlCalidad"].ToString(),
+                                Estado = reader["Estado"].ToString()
                             };
                             resultado.Add(art);
                         }
