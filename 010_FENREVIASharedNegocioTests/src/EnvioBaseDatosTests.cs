@@ -56,7 +56,7 @@ namespace FENREVIA.Shared.Negocio.Tests
                 new EnvioSharedAPI().EnviarMensajeEmail(codigo);
                 contexto.Response.Close();
 
-                Assert.AreEqual((short)1, Ejecutar("SELECT estado FROM shared.mensajeemail WHERE codigo = @p0 AND fechaenvio IS NOT NULL", codigo));
+                Assert.AreEqual((short)EstadosEnvioEmail.Enviado, Ejecutar("SELECT estado FROM shared.mensajeemail WHERE codigo = @p0 AND fechaenvio IS NOT NULL", codigo));
                 var correo = File.ReadAllText(Directory.GetFiles(Buzon).Single());
                 foreach (var texto in new[] { "T10 Oferta", "cliente@localhost", "copia@localhost", "oferta.pdf" })
                 {
@@ -99,7 +99,7 @@ namespace FENREVIA.Shared.Negocio.Tests
             }
 
             Assert.ThrowsException<SmtpException>(() => new EnvioSharedAPI().EnviarMensajeEmail(codigo));
-            Assert.AreEqual((short)2, Ejecutar("SELECT estado FROM shared.mensajeemail WHERE codigo = @p0 AND error <> '' AND fechaenvio IS NULL", codigo));
+            Assert.AreEqual((short)EstadosEnvioEmail.Error, Ejecutar("SELECT estado FROM shared.mensajeemail WHERE codigo = @p0 AND error <> '' AND fechaenvio IS NULL", codigo));
             Assert.ThrowsException<ApplicationException>(() => new EnvioSharedAPI().EnviarMensajeEmail(Guid.NewGuid()));
         }
     }
