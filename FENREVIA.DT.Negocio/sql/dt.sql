@@ -1,5 +1,5 @@
 -- Schema of the technical-documentation database (DocumentacionTecnicaEntities) on PostgreSQL: schema dt, named as the
--- head of 010_FENREVIASharedNegocio/sql/shared.sql says (table = entity type, column = property, both in lower case;
+-- head of FENREVIA.Shared.Negocio/sql/shared.sql says (table = entity type, column = property, both in lower case;
 -- each stored procedure a PL/pgSQL function of the same name and parameters). The ERP procedures and the plant of an
 -- article read the m3 schema; callers find everything through "Search Path=dt,m3,shared,public".
 --

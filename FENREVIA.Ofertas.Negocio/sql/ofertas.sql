@@ -1,6 +1,6 @@
 -- Schema of the offers database (OfertasEntities) on PostgreSQL, the ERP (M3) tariff tables its procedures read, and the
 -- stored procedures the offers library calls. It follows the naming convention written at the head of
--- 010_FENREVIASharedNegocio/sql/shared.sql (loaded first): schema ofertas, tables and columns named after the EF entity
+-- FENREVIA.Shared.Negocio/sql/shared.sql (loaded first): schema ofertas, tables and columns named after the EF entity
 -- types and properties in lower case, procedures as functions of the same name and parameters ("idCalculo").
 -- Result columns are named as the callers read them ("EscaladoKg"); callers reach the functions through the
 -- connection's "Search Path=ofertas,m3,shared,public". An empty text parameter, like a NULL one, filters nothing.
